@@ -373,6 +373,7 @@ public class GameUIController : MonoBehaviour
     public GameObject RedeemFailNoNetTip;
     public GameObject RedeemFailUselessTip;
     public SpriteText CDKey;
+    public string m_RedeemUrl;
 
     /// <summary>
     /// Run counters are held encoded in their backing fields. Always read and write them through
@@ -3737,6 +3738,13 @@ public class GameUIController : MonoBehaviour
     private void _invoke_RedeemCancel()
     {
         RedeemGiftTip.SetActive(false);
+    }
+
+    private void _invoke_RedeemConfirm()
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("code", CDKey.Text);
+        StartCoroutine(HttpRequest.Instance.Post(m_RedeemUrl, form, OnRedeemSuccess, OnRedeemFailed));
     }
 
     /// <summary>

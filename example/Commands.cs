@@ -1,0 +1,186 @@
+// The typed-command layer: one line as a player types it is run against the loaded scene, and what it
+// printed (log lines as they came, then the command's own answer) is returned.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+public class Commands
+{
+	static readonly Vector3 Centre = new Vector3(240, 400, 0);
+	readonly TextWriter m_Out;
+	readonly StringBuilder m_Buf = new StringBuilder();
+
+	public bool QuitRequested { get; private set; }
+
+	public Commands(TextWriter output = null)
+	{
+		m_Out = output;
+		Host.LogSink = Print;
+	}
+
+	void Print(string s)
+	{
+		m_Buf.AppendLine(s);
+		if (m_Out != null)
+			m_Out.WriteLine(s);
+	}
+
+	static float F(string s)
+	{
+		return float.Parse(s, CultureInfo.InvariantCulture);
+	}
+
+	public string Run(string line)
+	{
+		m_Buf.Clear();
+		string[] a = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0)
+			return "";
+		string arg = a.Length > 1 ? a[1] : "";
+		try
+		{
+			switch (a[0])
+			{
+				case "quit":
+					QuitRequested = true;
+					return "";
+				case "frames":
+					Host.Frames(Math.Max(1, int.Parse(arg)));
+					break;
+				case "wait":
+					Host.Wait(F(arg));
+					Host.Frame();
+					break;
+				case "click":
+					Click(arg);
+					break;
+				case "swipe":
+					Vector3 d = arg == "left" ? Vector3.left : arg == "right" ? Vector3.right : arg == "up" ? Vector3.up : arg == "down" ? Vector3.down : Vector3.zero;
+					if (d == Vector3.zero)
+						throw new FormatException();
+					// Held at the centre, moved past TouchScreenInput's 30 px over two frames, then let go.
+					Host.SetMouse(true, Centre);
+					Host.Frame();
+					Host.SetMouse(true, Centre + d * 20);
+					Host.Frame();
+					Host.SetMouse(true, Centre + d * 60);
+					Host.Frame();
+					Host.SetMouse(false, Centre + d * 60);
+					Host.Frame();
+					break;
+				case "tap":
+					Host.SetMouse(true, Centre);
+					Host.Frame();
+					Host.SetMouse(false, Centre);
+					Host.Frame();
+					break;
+				case "tilt":
+					Host.Acceleration = new Vector3(F(arg), 0, 0);
+					Host.Frame();
+					break;
+				case "key":
+					Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+					Host.Frame();
+					break;
+				case "slide":
+					UISlider s = Shown<UISlider>(arg);
+					if (s != null)
+						s.Drag(F(a[2]));
+					Host.Frame();
+					break;
+				case "type":
+					SpriteText t = Shown<SpriteText>(arg);
+					if (t != null)
+						t.Text = a.Length > 2 ? a[2] : "";
+					Host.Frame();
+					break;
+				case "gui":
+					Host.ClickGui(line.Trim().Substring(3).Trim());
+					Host.Frame();
+					break;
+				case "load":
+					Host.LoadScene(arg);
+					Host.Frame();
+					break;
+				case "look":
+					Host.Frame();
+					Print(Look());
+					break;
+				default:
+					Print("unknown command: " + a[0]);
+					Host.Frame();
+					break;
+			}
+		}
+		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is OverflowException)
+		{
+			Print("bad arguments: " + line.Trim());
+			Host.Frame();
+		}
+		return m_Buf.ToString();
+	}
+
+	// The control of that name that the player can see, or null after saying why not.
+	T Shown<T>(string name) where T : Component
+	{
+		bool seen = false;
+		foreach (GameObject g in Host.AllObjects)
+		{
+			if (g == null || g.name != name || g.GetComponent<T>() == null)
+				continue;
+			if (g.activeInHierarchy)
+				return g.GetComponent<T>();
+			seen = true;
+		}
+		Print(seen ? name + " is not shown" : "no " + typeof(T).Name + " " + name);
+		return null;
+	}
+
+	void Click(string name)
+	{
+		Component c = null;
+		foreach (GameObject g in Host.AllObjects)
+			if (g != null && g.name == name && g.activeInHierarchy && (g.GetComponent<UIButton>() != null || g.GetComponent<UIRadioBtn>() != null))
+				c = g.GetComponent<UIButton>() ?? (Component)g.GetComponent<UIRadioBtn>();
+		if (c == null)
+			Shown<UIButton>(name);
+		else if (name == "_invoke_Invincible" && GameUIController.m_pIns.m_BtnDisable.activeInHierarchy)
+			Print(name + " is covered by " + GameUIController.m_pIns.m_BtnDisable.name);
+		else if (c is UIButton)
+			((UIButton)c).Press();
+		else
+			((UIRadioBtn)c).Press();
+		Host.Frame();
+	}
+
+	public static string Look()
+	{
+		StringBuilder s = new StringBuilder("scene: " + Host.CurrentScene);
+		GameUIController gui = GameUIController.m_pIns;
+		if (gui == null)
+			return s.ToString();
+		UIPanel panel = gui.m_PanelManager.CurrentPanel;
+		s.Append("\npanel: ").Append(panel != null ? panel.name : "-").Append("\ntexts:");
+		foreach (GameObject g in Host.AllObjects)
+		{
+			SpriteText t = g != null && g.activeInHierarchy ? g.GetComponent<SpriteText>() : null;
+			if (t != null && !string.IsNullOrEmpty(t.Text))
+				s.Append(' ').Append(g.name).Append('=').Append(t.Text);
+		}
+		s.Append("\ntips:");
+		foreach (GameObject g in Host.AllObjects)
+		{
+			if (g == null || !g.activeInHierarchy || !(g.name.Contains("Tip") || g.name.Contains("Dialog")))
+				continue;
+			Renderer r = g.GetComponent<Renderer>();
+			if (r == null || r.enabled)
+				s.Append(' ').Append(g.name);
+		}
+		if (RoleControl.m_pIns != null)
+			s.Append("\nhero: distance=").Append((int)gui.m_Distance).Append(" hp=").Append(RoleLogic.m_pIns.m_HP)
+				.Append(" state=").Append(RoleControl.m_pIns.getCharacterState()).Append(RoleControl.m_pIns.m_bDead ? " dead" : "");
+		return s.ToString();
+	}
+}
