@@ -50,8 +50,7 @@ public class Commands
 					Host.Frames(Math.Max(1, int.Parse(arg)));
 					break;
 				case "wait":
-					Host.Wait(F(arg));
-					Host.Frame();
+					Wait(F(arg));
 					break;
 				case "click":
 					Click(arg);
@@ -122,6 +121,24 @@ public class Commands
 		return m_Buf.ToString();
 	}
 
+	// Runs the frames of that many seconds. While the redeem dialog waits on the server (the game's only
+	// network call) a frame takes at least its 1/30 s of the clock, so the reply arrives in game time as
+	// it would on a device; otherwise frames run as fast as they can.
+	static void Wait(float seconds)
+	{
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		int n = Math.Max(1, (int)Math.Ceiling(seconds / Host.FrameTime - 1e-4));
+		for (int i = 0; i < n; i++)
+		{
+			Host.Frame();
+			GameUIController gui = GameUIController.m_pIns;
+			int ahead = (int)(Host.FrameTime * 1000 - clock.ElapsedMilliseconds);
+			if (gui != null && gui.RedeemGiftTip != null && gui.RedeemGiftTip.activeInHierarchy && ahead > 0)
+				System.Threading.Thread.Sleep(ahead);
+			clock.Restart();
+		}
+	}
+
 	// The control of that name that the player can see, or null after saying why not.
 	T Shown<T>(string name) where T : Component
 	{
@@ -169,10 +186,22 @@ public class Commands
 			if (t != null && !string.IsNullOrEmpty(t.Text))
 				s.Append(' ').Append(g.name).Append('=').Append(t.Text);
 		}
+		s.Append("\ncontrols:");
+		foreach (GameObject g in Host.AllObjects)
+		{
+			if (g == null || !g.activeInHierarchy)
+				continue;
+			UIRadioBtn r = g.GetComponent<UIRadioBtn>();
+			UISlider sl = g.GetComponent<UISlider>();
+			if (r != null && r.Value)
+				s.Append(' ').Append(g.name).Append("=on");
+			if (sl != null)
+				s.Append(' ').Append(g.name).Append('=').Append(sl.Value.ToString("0.##", CultureInfo.InvariantCulture));
+		}
 		s.Append("\ntips:");
 		foreach (GameObject g in Host.AllObjects)
 		{
-			if (g == null || !g.activeInHierarchy || !(g.name.Contains("Tip") || g.name.Contains("Dialog")))
+			if (g == null || !g.activeInHierarchy || !(g.name.Contains("Tip") || g.name.Contains("Dialog")) || g.GetComponent<UIButton>() != null || g.GetComponent<SpriteText>() != null)
 				continue;
 			Renderer r = g.GetComponent<Renderer>();
 			if (r == null || r.enabled)
@@ -181,6 +210,20 @@ public class Commands
 		if (RoleControl.m_pIns != null)
 			s.Append("\nhero: distance=").Append((int)gui.m_Distance).Append(" hp=").Append(RoleLogic.m_pIns.m_HP)
 				.Append(" state=").Append(RoleControl.m_pIns.getCharacterState()).Append(RoleControl.m_pIns.m_bDead ? " dead" : "");
+		CreateRoadInfo road = SceneBuilder.m_pIns != null ? SceneBuilder.m_pIns.GetCurrentRoad() : null;
+		if (road != null && road.m_Obj != null)
+		{
+			// What lies ahead on the road the hero is on, as the player sees it.
+			RoadInfo info = RoadInfoManager.GetSingleton().GetRoadInfo(road.m_ID);
+			float z = road.m_Obj.transform.InverseTransformPoint(RoleControl.m_pIns.transform.position).z;
+			s.Append("\nroad: ").Append(info.m_ID).Append(' ').Append(info.m_type).Append(" turn in ").Append((int)(info.GetLength() - z)).Append('m');
+			for (int i = 0; i < info.m_SectionList.Count; i++)
+				if (info.m_SectionList[i].m_bBlock && (i + 0.5f) * RoadInfo.SECTION_LENGTH > z)
+					s.Append(", block in ").Append((int)((i + 0.5f) * RoadInfo.SECTION_LENGTH - z)).Append('m');
+			foreach (float m in info.m_MonsterPosList)
+				if (m > z)
+					s.Append(", monster in ").Append((int)(m - z)).Append('m');
+		}
 		return s.ToString();
 	}
 }

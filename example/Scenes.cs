@@ -99,7 +99,7 @@ public static class Scenes
 		for (int i = 1; i <= 3; i++)
 		{
 			string extra = role == 5 ? "ActiveWaveObject:" + i : role == 6 ? "ActiveHand" : "";
-			Clip(a, "attack" + i, 0.6f, WrapMode.Once, 0.12f, "_event_Attack_Start", 0.15f, extra, 0.4f, "_event_Attack_End",
+			Clip(a, "attack" + i, 0.6f, WrapMode.Once, 0.1f, "_event_Attack_Start", 0.15f, extra, 0.45f, "_event_Attack_End",
 				0.5f, role == 5 ? "UnActiveWaveObjects" : "", 0.55f, "_event_Animation_End");
 		}
 	}
@@ -170,11 +170,11 @@ public static class Scenes
 			{ "m_ItemLevel", 5 }, { "m_ItemPrice", 5 }, { "m_ItemLevelMax", 5 }, { "m_ItemEffectNum", 5 }, { "m_ItemName", 4 },
 			{ "m_RoleLevel", 9 }, { "m_RolePrice", 3 }, { "m_SkillMax", 3 }, { "IAPTips", 7 }, { "m_Bloods", 3 },
 			{ "roleTalk", 6 }, { "m_PowerupGemIcon", 5 }, { "m_UpgradeGemIcon", 3 }, { "m_HeroesName", 6 }, { "m_ChangeModeBut", 2 },
-			{ "m_ResultWord", 8 }, { "m_AnimCoinArray", 5 },
+			{ "m_ResultWord", 8 },
 		};
 		// Runtime state the code assigns itself.
 		static readonly HashSet<string> Skip = new HashSet<string> { "m_CurrentModel", "m_CurrentRenderer", "m_CurrentLaserEffect",
-			"m_CurrentRolePosTransform", "m_CurrentAnimEvent", "MessageDelegateObject" };
+			"m_CurrentRolePosTransform", "m_CurrentAnimEvent", "MessageDelegateObject", "m_animation" };
 		// Tips the code shows through their animation or renderer; the others are dialogs shown with SetActive.
 		static readonly HashSet<string> AnimTips = new HashSet<string> { "m_ShowTips", "m_SoulFullTip", "m_SoulFullTipCircle", "m_RewardCoinTip" };
 
@@ -220,7 +220,8 @@ public static class Scenes
 			if (tools)
 			{
 				Make("AccelerationScript", root, Vector3.zero, typeof(AccelerationScript));
-				Make("CameraMove", root, Common.START_POS, typeof(CameraMove));
+				// CameraMove rides the current road, which exists only during a run: it sits with the run's panel.
+				Make("CameraMove", uiObjs["MainPanel"].transform, Common.START_POS - uiObjs["MainPanel"].transform.position, typeof(CameraMove));
 				Make("CircleMesh", root, Vector3.zero, typeof(CircleMesh)).GetComponent<CircleMesh>().mat = new Material();
 				Make("Testmove", root, Vector3.zero, typeof(Testmove)).GetComponent<Testmove>().dir = Vector3.forward;
 				foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true))
@@ -280,7 +281,7 @@ public static class Scenes
 			AudioSource[] sources = new AudioSource[5];
 			for (int i = 0; i < 5; i++)
 			{
-				sources[i] = Make("Music" + (i + 1), music.transform, Vector3.zero, typeof(AudioSource)).GetComponent<AudioSource>();
+				sources[i] = music.AddComponent<AudioSource>();
 				sources[i].clip = Sound("Music" + (i + 1), 120f);
 			}
 			music.GetComponent<MusicController>().m_audioSource = sources;
@@ -348,6 +349,9 @@ public static class Scenes
 				(g, i) => { g.GetComponent<Item_Trigger>().m_Type = (Item_Type)i; Box(g, new Vector3(0, 1, 0), new Vector3(1, 1, 1)); }, typeof(Item_Trigger));
 			pi.m_CoinArray = Prefabs(new[] { "CoinGreen", "CoinBlue", "CoinRed", "CoinPurple", "CoinGold" },
 				(g, i) => { g.layer = Common.COIN_LAYER; Box(g, Vector3.zero, new Vector3(0.8f, 0.8f, 0.8f)); }, typeof(Coin));
+			pi.m_AnimCoinArray = new GameObject[5];
+			for (int i = 0; i < 5; i++)
+				pi.m_AnimCoinArray[i] = Make("AnimCoin" + i, prefabs, Vector3.zero, typeof(MeshRenderer));
 			pi.m_JewelArray = new[] { Prefab("Jewel", null, typeof(Jewel)) };
 			pi.m_EffectList = new[] { Prefab("Lightning", null, typeof(Lighting)) };
 			pi.m_MonsterArray = new[] { Monster("Skeleton", MonsterControl.MonsterType.Skeleton), Monster("Bat", MonsterControl.MonsterType.Bet) };
@@ -398,7 +402,7 @@ public static class Scenes
 			ctrl.GetComponent<MonsterControl>().m_monsterType = type;
 			Animation a = ctrl.GetComponent<Animation>();
 			Clip(a, "idle", 1f, WrapMode.Loop);
-			Clip(a, "attack", 1f, WrapMode.Once, 0.5f, "_event_Attack_Damage", 0.9f, "_event_AttackEnd");
+			Clip(a, "attack", 2f, WrapMode.Once, 1.6f, "_event_Attack_Damage", 1.9f, "_event_AttackEnd");
 			Clip(a, "die", 1f, WrapMode.ClampForever);
 			return r;
 		}
@@ -586,6 +590,11 @@ public static class Scenes
 			}
 			foreach (GameObject g in gui.IAPTips)
 				g.SetActive(false);
+			// The tutorial's tips and pointers start unseen; their steps show them.
+			foreach (TutorialBase t in root.GetComponentsInChildren<TutorialBase>(true))
+				foreach (FieldInfo f in t.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+					if (f.GetValue(t) is GameObject g)
+						g.GetComponent<Renderer>().enabled = false;
 			GameObject mask = Find<TutorialManager>().m_TutorialMask;
 			mask.GetComponent<Renderer>().enabled = false;
 			mask.GetComponent<Collider>().enabled = false;

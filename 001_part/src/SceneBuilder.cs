@@ -120,9 +120,9 @@ public class SceneBuilder : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each section piece sits at the centre of its running surface, local
-	/// (0, ground height, index*SECTION_LENGTH + SECTION_LENGTH/2); blocks, items and coins stand on
-	/// that surface, stuff at the road's edges and ornaments beyond them.
+	/// Each section piece has its origin at the start of its running surface, local
+	/// (0, ground height, index*SECTION_LENGTH); blocks and items stand on that surface at the
+	/// section's middle, coins in a line above it, stuff at the road's edges, ornaments beyond.
 	/// </summary>
 	CreateRoadInfo CreateRoad(RoadID id, Vector3 pos, Quaternion rot)
 	{
@@ -144,7 +144,7 @@ public class SceneBuilder : MonoBehaviour
 			float z = i * RoadInfo.SECTION_LENGTH;
 			// Ornaments and stuff alternate sides from section to section.
 			float side = (i % 2 == 0) ? -1f : 1f;
-			Place(road, prefabs.getSceneObject(section.m_type), 0f, y, z + half);
+			Place(road, prefabs.getSceneObject(section.m_type), 0f, y, z);
 			if(Common.GenerateSceneObj(section.m_type))
 			{
 				float x = Common.ROAD_WIDTH + ORNAMENT_SIDE;

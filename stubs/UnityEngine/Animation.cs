@@ -14,7 +14,6 @@ namespace UnityEngine
 		public int intParameter;
 		public float floatParameter;
 		public string stringParameter;
-		public Object objectReferenceParameter;
 	}
 
 	public sealed class AnimationClip : Object
@@ -23,7 +22,6 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 		internal List<AnimationEvent> m_Events = new List<AnimationEvent>();
 		public void AddEvent(AnimationEvent e) { m_Events.Add(e); m_Events.Sort((a, b) => a.time.CompareTo(b.time)); }
-		public AnimationEvent[] events { get { return m_Events.ToArray(); } }
 	}
 
 	public sealed class AnimationState
@@ -40,7 +38,7 @@ namespace UnityEngine
 		public float normalizedTime { get { return time / length; } set { time = value * length; } }
 	}
 
-	public sealed class Animation : Behaviour, IEnumerable
+	public sealed class Animation : Behaviour
 	{
 		public AnimationClip clip;
 		public bool playAutomatically = true;
@@ -71,7 +69,6 @@ namespace UnityEngine
 			AnimationState s = m_States.Find(x => x.name == name);
 			return s == null ? null : s.clip;
 		}
-		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
 
 		public bool Play()
 		{
@@ -152,7 +149,6 @@ namespace UnityEngine
 		Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 		double m_Since;
 		public void SetBool(string name, bool value) { m_Bools[name] = value; }
-		public bool GetBool(string name) { bool v; return m_Bools.TryGetValue(name, out v) && v; }
 		// No state machine here: the layer stays in its one-second idle loop.
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{

@@ -190,7 +190,7 @@ namespace UnityEngine
 					System.Type pt = ps[0].ParameterType;
 					object a = value;
 					if (value is AnimationEvent ev && !pt.IsInstanceOfType(value))
-						a = pt == typeof(int) ? ev.intParameter : pt == typeof(float) ? ev.floatParameter : pt == typeof(string) ? ev.stringParameter : (object)ev.objectReferenceParameter;
+						a = pt == typeof(int) ? ev.intParameter : pt == typeof(float) ? ev.floatParameter : (object)ev.stringParameter;
 					if (a != null && !pt.IsInstanceOfType(a)) { try { a = System.Convert.ChangeType(a, pt); } catch { a = null; } }
 					if (a == null && pt.IsValueType) a = System.Activator.CreateInstance(pt);
 					args = new object[] { a };
@@ -352,19 +352,14 @@ namespace UnityEngine
 		public static float deltaTime { get { return s_DeltaTime; } }
 		public static float time { get { return (float)Engine.s_Time; } }
 		public static float timeSinceLevelLoad { get { return (float)Engine.s_LevelTime; } }
-		public static float realtimeSinceStartup { get { return (float)Engine.s_Real; } }
-		public static int frameCount { get { return Engine.s_Frame; } }
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value < 0 ? 0 : value; } }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Host.Write(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Host.Write("[warning] " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Host.Write("[error] " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 	}
 
 	public static class GUI
@@ -386,7 +381,6 @@ namespace UnityEngine
 			Object o;
 			return Host.s_Resources.TryGetValue(path, out o) && o != null && type.IsInstanceOfType(o) ? o : null;
 		}
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		// Nothing is cached here, so there is nothing to unload.
 		public static void UnloadUnusedAssets() { }
 	}

@@ -30,27 +30,12 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Vector2 mainTextureOffset;
-		public Texture mainTexture;
-		public Color color = Color.white;
-		public Material() { }
-		public Material(Material source)
-		{
-			name = source.name;
-			mainTextureOffset = source.mainTextureOffset;
-			mainTexture = source.mainTexture;
-			color = source.color;
-		}
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material sharedMaterial;
-		public Material material
-		{
-			get { if (sharedMaterial == null) sharedMaterial = new Material { name = name }; return sharedMaterial; }
-			set { sharedMaterial = value; }
-		}
+		public Material material;
 	}
 	public class MeshRenderer : Renderer { }
 

@@ -17,12 +17,10 @@ namespace UnityEngine
 	{
 		static readonly HttpClient s_Client = new HttpClient { Timeout = System.TimeSpan.FromSeconds(30) };
 		readonly Task<string[]> m_Task;
-		public string url { get; private set; }
 
 		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			m_Task = Task.Run(() => Fetch(url, form));
 		}
 		static async Task<string[]> Fetch(string url, WWWForm form)
@@ -55,7 +53,6 @@ namespace UnityEngine
 		{
 			Debug.Log("AndroidJavaObject " + m_Class + "." + methodName + "(" + string.Join(", ", args) + ") not run: no Java runtime");
 		}
-		public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
 	}
 	public class AndroidJavaClass : AndroidJavaObject
 	{

@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal bool m_Dead;
 		string m_Name = "";
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public int GetInstanceID() { return m_Id; }
 
 		internal static bool Alive(Object o) { return (object)o != null && !o.m_Dead; }
 		public static bool operator ==(Object a, Object b)
@@ -86,7 +85,6 @@ namespace UnityEngine
 			m_Self = value;
 			Engine.RefreshActive(this);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(System.Type type)
@@ -176,15 +174,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject g in Engine.s_Objects) if (!g.m_Dead && g.tag == tag && g.activeInHierarchy) return g;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.s_Objects.FindAll(g => !g.m_Dead && g.tag == tag && g.activeInHierarchy).ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -194,7 +183,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_GO.m_Tr; } }
 		public override string name { get { return m_GO.name; } set { m_GO.name = value; } }
 		public string tag { get { return m_GO.tag; } set { m_GO.tag = value; } }
-		public bool CompareTag(string t) { return m_GO.tag == t; }
 		public Component GetComponent(System.Type type) { return m_GO.GetComponent(type); }
 		public Component GetComponent(string type) { return m_GO.GetComponent(type); }
 		public T GetComponent<T>() { return m_GO.GetComponent<T>(); }
@@ -224,7 +212,6 @@ namespace UnityEngine
 					Engine.Call(mb, value ? Engine.P_OnEnable : Engine.P_OnDisable);
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_Enabled && m_GO.m_WasActive; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -254,15 +241,6 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in Engine.s_Coroutines) if (c.m_Owner == (object)this && c.m_Stack.Count > 0 && c.m_Root == routine) c.m_Done = true;
-		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in Engine.s_Coroutines) if (c.m_Owner == (object)this) c.m_Done = true;
-		}
 	}
 
 	public class YieldInstruction { }
@@ -275,7 +253,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour m_Owner;
 		internal Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
-		internal IEnumerator m_Root { get { IEnumerator r = null; foreach (IEnumerator e in m_Stack) r = e; return r; } }
 		internal bool m_Done;
 		internal int m_WaitFrame = -1;
 		internal double m_WaitUntil;

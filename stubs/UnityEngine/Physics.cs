@@ -40,7 +40,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		static HashSet<(int, int)> s_Ignored = new HashSet<(int, int)>(), s_Touching = new HashSet<(int, int)>();
-		static (int, int) Key(Collider a, Collider b) { int x = a.GetInstanceID(), y = b.GetInstanceID(); return x < y ? (x, y) : (y, x); }
+		static (int, int) Key(Collider a, Collider b) { int x = a.m_Id, y = b.m_Id; return x < y ? (x, y) : (y, x); }
 
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
 		{

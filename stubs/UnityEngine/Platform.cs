@@ -9,13 +9,10 @@ namespace UnityEngine
 {
 	public enum KeyCode { None = 0, Escape = 27 }
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position, deltaPosition;
-		public TouchPhase phase;
+		public Vector2 position;
 	}
 
 	public static class Input
@@ -48,7 +45,6 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
 		public static void LoadLevel(string name) { Host.LoadScene(name); }
-		public static string loadedLevelName { get { return Host.CurrentScene; } }
 		public static void Quit() { Host.QuitRequested = true; Debug.Log("Application.Quit"); }
 		public static void OpenURL(string url) { Host.LastOpenedUrl = url; Debug.Log("Application.OpenURL " + url); }
 	}
