@@ -233,7 +233,7 @@ public class PrefabInterface : MonoBehaviour {
 		// better coin levels sooner. Example: at level 8 with distance 4500 the result is
 		// COIN_FOUR. Thresholds are strict, so exactly 1000 is still COIN_ONE. Unknown values fall
 		// back to COIN_ONE.
-		switch (DataEncry.PrefsIntGet("ITEM_MultiCoin",Common.ProfileZero)) {
+		switch (DataEncry.PrefsIntGet(Common.ItemKey(Item_Type.Item_Multi),Common.ProfileZero)) {
 		case 0:
 			return CoinListLevel.COIN_ONE;
 		case 1:

@@ -180,6 +180,14 @@ public class Common
 		return false;
 	}
 
+	/// <summary>
+	/// The saved level key of an item for the hero in play, as the shop writes it.
+	/// </summary>
+	static public string ItemKey(Item_Type item)
+	{
+		return ITEM_KEY_NAME[((int)RoleLogic.m_pIns.m_RoleType - 1) * 5 + (int)item];
+	}
+
 	static public float CalculateJumpVerticalSpeed (float height , float gravity) {
 		// From v² = 2gh: for example, height 2 and gravity 9.8 give about 6.26.
 		return Mathf.Sqrt(2 * height * gravity);

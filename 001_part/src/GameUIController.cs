@@ -1305,7 +1305,7 @@ public class GameUIController : MonoBehaviour
     public void InvokeHeadBoost()
     {
         m_BuffDashObj.GetComponent<Animation>().Play("BuffStart");
-        int slotMachineLevel = DataEncry.PrefsIntGet("ITEM_SlotMachine", Common.ProfileOne);
+        int slotMachineLevel = DataEncry.PrefsIntGet(Common.ItemKey(Item_Type.Item_Spin), Common.ProfileOne);
         // Slot machine level defaults to 1. The boost table is indexed by level minus one.
         float boostValue = Common.SLOTMACHINE[0, slotMachineLevel - 1];
         SpeedManager.m_pIns.HeadBoost(boostValue);
@@ -1337,7 +1337,7 @@ public class GameUIController : MonoBehaviour
     public void _invoke_Invincible()
     {
         RoleLogic.m_pIns.SetFeverValue(0);
-        int dashLevel = DataEncry.PrefsIntGet("ITEM_Dash", Common.ProfileOne);
+        int dashLevel = DataEncry.PrefsIntGet(Common.ItemKey(Item_Type.Item_Dash), Common.ProfileOne);
         float dashTime = Common.ItemDashTime(dashLevel);
         SpeedManager.m_pIns.StartDash(dashTime);
     }

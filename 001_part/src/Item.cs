@@ -45,7 +45,7 @@ public class Item_Magnet : Item
 	
 	private void Init()
 	{
-		m_Level = DataEncry.PrefsIntGet("ITEM_Magnet", Common.ProfileOne);
+		m_Level = DataEncry.PrefsIntGet(Common.ItemKey(Item_Type.Item_Magnet), Common.ProfileOne);
 		m_fLastTime = Common.ItemMagnetTime(m_Level);
 		m_bEnd = false;
 		m_timer = 0f;
@@ -91,7 +91,7 @@ public class Item_Dash : Item
 	
 	private void Init()
 	{
-		m_Level = DataEncry.PrefsIntGet("ITEM_Dash", Common.ProfileOne);
+		m_Level = DataEncry.PrefsIntGet(Common.ItemKey(Item_Type.Item_Dash), Common.ProfileOne);
 		m_fLastTime = Common.ItemDashTime(m_Level);
 		m_bEnd = false;
 		m_timer = 0f;
@@ -120,7 +120,7 @@ public class Item_Treasure : Item
 	
 	private void Init()
 	{
-		m_Level = DataEncry.PrefsIntGet("ITEM_TreasureBox", Common.ProfileOne);
+		m_Level = DataEncry.PrefsIntGet(Common.ItemKey(Item_Type.Item_Treasure), Common.ProfileOne);
 		m_CoinNum = Common.ItemTreasureCoinNum(m_Level);
 		m_timer = 0f;
 	}

@@ -219,7 +219,7 @@ public class UI_SlotMachine : MonoBehaviour
             return;
         }
        
-        int level = DataEncry.PrefsIntGet("ITEM_SlotMachine", Common.ProfileOne);
+        int level = DataEncry.PrefsIntGet(Common.ItemKey(Item_Type.Item_Spin), Common.ProfileOne);
         // The saved level is 1-based, while SLOTMACHINE columns are 0-based, so the level must be
         // at least 1.
         int levelIndex = level - 1;
@@ -327,7 +327,7 @@ public class UI_SlotMachine : MonoBehaviour
 
 		// The same 1-based level lookup as in EndSpin, so the displayed amount matches the amount
 		// paid.
-		int level = DataEncry.PrefsIntGet ("ITEM_SlotMachine", Common.ProfileOne);
+		int level = DataEncry.PrefsIntGet (Common.ItemKey(Item_Type.Item_Spin), Common.ProfileOne);
 		int levelIndex = level - 1;
 
 		// Results not listed here, such as REVIVE, pay nothing in this method.
