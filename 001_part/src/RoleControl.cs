@@ -66,13 +66,7 @@ public class RoleControl : MonoBehaviour {
 	/// </summary>
 	public static float GroundHeight(RoadInfo info, Vector3 localPos)
 	{
-		SectionInfo section = info.m_SectionList[info.CalPosInSectionIndex(localPos)];
-		SectionShapeType shape = Common.GetSectionShapeType(section.m_type);
-		if(shape == SectionShapeType.HIGH)
-			return Common.Coins_High_Road_Y_Adjust;
-		if(shape == SectionShapeType.LOW)
-			return Common.Coins_Low_Road_Y_Adjust;
-		return Common.Coins_Normal_Road_Y_Adjust;
+		return info.m_SectionList[info.CalPosInSectionIndex(localPos)].GetGroundHeight();
 	}
 
 	static float BlockZ(int sectionIndex)

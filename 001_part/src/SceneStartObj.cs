@@ -22,11 +22,9 @@ public class SceneStartObj : MonoBehaviour {
 
 	public void ResetAnimDoorBreak()
 	{
-		// Samples the first frame of the break clip, so the door stands closed again.
-		m_DoorAnim.Play(m_DoorBreakClip);
-		m_DoorAnim[m_DoorBreakClip].time = 0f;
-		m_DoorAnim.Sample();
+		// Back to the first frame of the break clip, so the door stands closed again.
 		m_DoorAnim.Stop();
+		m_DoorAnim[m_DoorBreakClip].time = 0f;
 	}
 
 	public void SetActive(bool active)

@@ -96,8 +96,6 @@ namespace UnityEngine
 		public void Stop(string name) { AnimationState s = m_States.Find(x => x.name == name); if (s != null) Halt(s); }
 		public bool IsPlaying(string name) { AnimationState s = m_States.Find(x => x.name == name); return s != null && s.enabled; }
 		public bool isPlaying { get { return m_States.Exists(s => s.enabled); } }
-		// Sampling poses the model at the states' times; no poses are modelled here.
-		public void Sample() { }
 
 		internal override void EngineAwake() { if (playAutomatically && clip != null && !isPlaying) Play(); }
 		internal override void CloneFrom(Component src)
