@@ -14,7 +14,7 @@ public static class Program
 			Scenes.Register(server.Url);
 			Commands commands = new Commands(Console.Out);
 			Host.LoadScene("menu");
-			Host.Frame();
+			Host.Frames(2);
 			string line;
 			while (!commands.QuitRequested && !Host.QuitRequested && (line = Console.ReadLine()) != null)
 			{

@@ -16,7 +16,7 @@ static class EZInvoke
 			MethodInfo mi = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
 			if (mi != null)
 			{
-				mi.Invoke(script, null);
+				Engine.Invoke(script, mi, null);
 				return;
 			}
 		}

@@ -162,6 +162,8 @@ public class JobTestsMenu
 		c.Run("click _invoke_item_upgrade1");
 		Assert.Equal("2", Text("m_ItemLevel0"));
 		Assert.Equal(500, Saved("TOTAL_MONEY"));
+		// A magnet picked up in a run takes the upgraded level.
+		Assert.Equal(2, new Item_Magnet(Item_Type.Item_Magnet).m_Level);
 		Assert.Contains("NotEnoughCoinsTip", Tips(c));
 		NoExceptions();
 	}

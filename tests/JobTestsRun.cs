@@ -374,6 +374,12 @@ public class JobTestsRun
 		string look = c.Run("look");
 		Assert.Contains("panel: SlotPanel", look);
 		Assert.DoesNotContain("ResurrectHeroTipWithGold", look);
+		// Once the reels spin, pulling the lever spends a spin and the reels stop on a result.
+		c.Run("wait 2.6");
+		c.Run("click PullSlot");
+		c.Run("wait 6");
+		Assert.Equal(1, UI_SlotMachine.m_pIns.GetSpinNum());
+		Assert.Equal(1, Saved("SlotNum"));
 		NoExceptions();
 	}
 
