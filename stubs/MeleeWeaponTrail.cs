@@ -8,7 +8,6 @@ public class MeleeWeaponTrail : MonoBehaviour
 	Transform m_Root;
 	readonly List<Vector3> m_Points = new List<Vector3>();
 
-	public IList<Vector3> Points { get { return m_Points; } }
 
 	public void Init()
 	{

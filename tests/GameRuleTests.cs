@@ -401,7 +401,7 @@ public class GameRuleTests
 		List<RoadID> order = new List<RoadID> { id };
 		for (int i = 0; i < 9; i++)
 			order.Add(id = tm.GetNextRoadID(id));
-		Assert.Equal(new[] { 1, 4, 7, 10, 13, 16, 19, 22, 25, 25 }, order.Select(r => (int)r + 1));
+		Assert.Equal(new[] { "01", "04", "07", "10", "13", "16", "19", "22", "25", "25" }, order.Select(r => r.ToString().Substring(16)));
 		Assert.Equal(RoadID.RoadID_Tutorial_01, tm.GetNextRoadID(RoadID.RoadID_03));
 
 		tm.m_Enable = true;

@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class Coin : MonoBehaviour {
 
-	public string m_SoundName = "GetCoin";
 	CoinState m_State = CoinState.Coin_Normal;
 
 	public void SetState(CoinState state)
@@ -48,7 +47,7 @@ public class Coin : MonoBehaviour {
 		GameUIController.m_pIns.m_CoinNum += tier + 1;
 		GameUIController.m_pIns.UpdateGameNumberDisplay();
 		CoinAnim.m_pIns.AddOneCoin(tier);
-		SoundController.m_pIns.PlaySoundByName(m_SoundName);
+		SoundController.m_pIns.PlaySoundByName("GetCoin");
 		SceneManager.m_pIns.RecycleGameObject(gameObject);
 	}
 }

@@ -2,12 +2,8 @@
 // SECTION_WALL_TOP..SECTION_LEFT_ROAD_BROKEN is WALL, then the HIGH run, then the LOW run.
 public enum RoadID
 {
-	RoadID_Tutorial_01, RoadID_Tutorial_02, RoadID_Tutorial_03, RoadID_Tutorial_04, RoadID_Tutorial_05,
-	RoadID_Tutorial_06, RoadID_Tutorial_07, RoadID_Tutorial_08, RoadID_Tutorial_09, RoadID_Tutorial_10,
-	RoadID_Tutorial_11, RoadID_Tutorial_12, RoadID_Tutorial_13, RoadID_Tutorial_14, RoadID_Tutorial_15,
-	RoadID_Tutorial_16, RoadID_Tutorial_17, RoadID_Tutorial_18, RoadID_Tutorial_19, RoadID_Tutorial_20,
-	RoadID_Tutorial_21, RoadID_Tutorial_22, RoadID_Tutorial_23, RoadID_Tutorial_24, RoadID_Tutorial_25,
-	RoadID_Tutorial_26, RoadID_Tutorial_27,
+	RoadID_Tutorial_01, RoadID_Tutorial_04, RoadID_Tutorial_07, RoadID_Tutorial_10, RoadID_Tutorial_13,
+	RoadID_Tutorial_16, RoadID_Tutorial_19, RoadID_Tutorial_22, RoadID_Tutorial_25,
 	RoadID_01, RoadID_02, RoadID_03, RoadID_04, RoadID_05, RoadID_06,
 	RoadID_07, RoadID_08, RoadID_09, RoadID_10, RoadID_11, RoadID_12
 }

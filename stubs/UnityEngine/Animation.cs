@@ -139,7 +139,6 @@ namespace UnityEngine
 	{
 		public int nameHash;
 		public float normalizedTime;
-		public bool IsName(string name) { return Animator.StringToHash(name) == nameHash || Animator.StringToHash("Base Layer." + name) == nameHash; }
 	}
 
 	public sealed class Animator : Behaviour

@@ -23,7 +23,6 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, System.Action build) { s_Scenes[name] = build; }
 		public static void RegisterResource(string path, Object asset) { s_Resources[path] = asset; }
-		public static void ClearRegistrations() { s_Scenes.Clear(); s_Resources.Clear(); }
 		public static void SetPrefsFile(string path) { PlayerPrefs.Attach(path); }
 		public static void SetMouse(bool down, Vector3 position) { Input.s_Mouse = down; Input.s_MousePos = position; }
 		public static void PressKey(KeyCode key) { Input.s_PendingKeys.Add(key); }
@@ -84,7 +83,7 @@ namespace UnityEngine
 			Engine.s_InFrame = false;
 			Time.timeScale = 1;
 			Time.s_DeltaTime = FrameTime;
-			Input.s_Mouse = Input.s_MousePrev = Input.s_Down = Input.s_Up = false;
+			Input.s_Mouse = false;
 			Input.s_MousePos = Vector3.zero;
 			Input.s_Keys.Clear();
 			Input.s_PendingKeys.Clear();

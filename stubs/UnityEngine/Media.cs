@@ -63,8 +63,6 @@ namespace UnityEngine
 	{
 		public bool orthographic;
 		public float orthographicSize = 5f, fieldOfView = 60f, aspect = 2f / 3f, near = 0.3f, far = 1000f;
-		public float nearClipPlane { get { return near; } set { near = value; } }
-		public float farClipPlane { get { return far; } set { far = value; } }
 		public static Camera main
 		{
 			get

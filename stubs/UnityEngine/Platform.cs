@@ -17,24 +17,18 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static bool s_Mouse, s_MousePrev, s_Down, s_Up;
+		internal static bool s_Mouse;
 		internal static Vector3 s_MousePos;
 		internal static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_PendingKeys = new HashSet<KeyCode>();
 		internal static void BeginFrame()
 		{
-			s_Down = s_Mouse && !s_MousePrev;
-			s_Up = !s_Mouse && s_MousePrev;
-			s_MousePrev = s_Mouse;
 			HashSet<KeyCode> k = s_Keys;
 			s_Keys = s_PendingKeys;
 			s_PendingKeys = k;
 			s_PendingKeys.Clear();
 		}
 		public static bool GetMouseButton(int button) { return button == 0 && s_Mouse; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && s_Up; }
 		public static Vector3 mousePosition { get { return s_MousePos; } }
-		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static Vector3 acceleration { get { return Host.Acceleration; } }
 		public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key); }
@@ -49,13 +43,12 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Host.LastOpenedUrl = url; Debug.Log("Application.OpenURL " + url); }
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 640;
 		public static int height { get; set; } = 960;
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+		public static int sleepTimeout { get; set; }
 	}
 
 	// Kept in memory; with a file attached (Host.SetPrefsFile) loaded from it and written on
@@ -116,12 +109,9 @@ namespace UnityEngine
 		}
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return s_Data.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (s_Data.Remove(key)) Save(); }
 		public static void DeleteAll() { s_Data.Clear(); Save(); }
 	}
 }
