@@ -520,7 +520,7 @@ public static class Scenes
 			for (Type t = c.GetType(); t != null && t.Assembly == GameAsm; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Inst))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || Skip.Contains(f.Name) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+					if (f.IsInitOnly || Skip.Contains(f.Name) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
 						continue;
 					Type ft = f.FieldType;
 					object v = f.GetValue(c);
