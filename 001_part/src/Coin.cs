@@ -16,14 +16,23 @@ public class Coin : MonoBehaviour {
 	void Update () {
 		if(GameUIController.m_pIns.m_PauseGame || RoleControl.m_pIns == null)
 			return;
-		Vector3 delta = RoleControl.m_pIns.transform.position - transform.position;
-		if(m_State != CoinState.Coin_Sorb && !(RoleLogic.m_pIns.BeSorbCoin() && delta.magnitude <= Common.COIN_SORB_DIS))
+		if(m_State != CoinState.Coin_Sorb && !(RoleLogic.m_pIns.BeSorbCoin() && Vector3.Distance(RoleControl.m_pIns.transform.position, transform.position) <= Common.COIN_SORB_DIS))
 			return;
+		if(FlyToHero(transform))
+			PickUp();
+	}
+
+	/// <summary>
+	/// Moves t toward the hero at COIN_SORB_SPEED; true once this step reaches him.
+	/// </summary>
+	public static bool FlyToHero(Transform t)
+	{
+		Vector3 delta = RoleControl.m_pIns.transform.position - t.position;
 		float step = Common.COIN_SORB_SPEED * Time.deltaTime;
 		if(step >= delta.magnitude)
-			PickUp();
-		else
-			transform.position += delta.normalized * step;
+			return true;
+		t.position += delta.normalized * step;
+		return false;
 	}
 
 	void OnTriggerEnter(Collider other)

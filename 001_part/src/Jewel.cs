@@ -17,12 +17,8 @@ public class Jewel : MonoBehaviour {
 	void Update () {
 		if(m_State != JewelState.Jewel_Sorb || GameUIController.m_pIns.m_PauseGame || RoleControl.m_pIns == null)
 			return;
-		Vector3 delta = RoleControl.m_pIns.transform.position - transform.position;
-		float step = Common.COIN_SORB_SPEED * Time.deltaTime;
-		if(step >= delta.magnitude)
+		if(Coin.FlyToHero(transform))
 			PickUp();
-		else
-			transform.position += delta.normalized * step;
 	}
 
 	void OnTriggerEnter(Collider other)
