@@ -127,11 +127,11 @@ public class UIPanelManager : MonoBehaviour
 
 public class UIScrollList : MonoBehaviour
 {
-	public float ScrollPosition { get; private set; }
+	internal float m_ScrollPosition;
 
 	public void ScrollListTo(float pos)
 	{
-		ScrollPosition = Mathf.Clamp01(pos);
+		m_ScrollPosition = Mathf.Clamp01(pos);
 	}
 }
 

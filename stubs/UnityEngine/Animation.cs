@@ -93,7 +93,6 @@ namespace UnityEngine
 			s.m_PlayId++;
 		}
 		public void Stop() { foreach (AnimationState s in m_States) Halt(s); }
-		public void Stop(string name) { AnimationState s = m_States.Find(x => x.name == name); if (s != null) Halt(s); }
 		public bool IsPlaying(string name) { AnimationState s = m_States.Find(x => x.name == name); return s != null && s.enabled; }
 		public bool isPlaying { get { return m_States.Exists(s => s.enabled); } }
 

@@ -374,7 +374,6 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, System.Type type)
 		{
 			Object o;

@@ -54,8 +54,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
 	public sealed class GameObject : Object
 	{
 		internal List<Component> m_Comps = new List<Component>();
@@ -152,12 +150,10 @@ namespace UnityEngine
 			return r;
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+		public void SendMessage(string methodName, object value)
 		{
-			if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+			if (!Engine.Send(this, methodName, value))
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
@@ -192,7 +188,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GO.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName) { m_GO.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_GO.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GO.SendMessage(methodName, value, options); }
 		// Engine hooks for built-in components.
 		internal virtual void EngineAwake() { }
 		internal virtual void CloneFrom(Component src) { }
@@ -223,10 +218,6 @@ namespace UnityEngine
 		{
 			Engine.s_Invokes.Add(new Engine.Pending { mb = this, name = methodName, due = Engine.s_Time + time, seq = Engine.s_Seq++ });
 		}
-		public void CancelInvoke() { Engine.s_Invokes.RemoveAll(p => p.mb == (object)this); }
-		public void CancelInvoke(string methodName) { Engine.s_Invokes.RemoveAll(p => p.mb == (object)this && p.name == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.s_Invokes.Exists(p => p.mb == (object)this && p.name == methodName); }
-		public bool IsInvoking() { return Engine.s_Invokes.Exists(p => p.mb == (object)this); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{

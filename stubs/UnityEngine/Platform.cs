@@ -46,8 +46,6 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 640;
-		public static int height { get; set; } = 960;
 		public static int sleepTimeout { get; set; }
 	}
 
