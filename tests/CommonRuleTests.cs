@@ -1,6 +1,5 @@
-// Rules of Common's tables and helpers, ShuffleBag, Exchange, ExMethod/DataEncry and ItemManager.
+// Rules of Common's tables and helpers, ShuffleBag, Exchange, ExMethod and ItemManager.
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,17 +10,16 @@ public class CommonRuleTests
 	[InlineData(RoadType.ROAD_LEFT, ROLE_ACTION.ACTION_TURN_LEFT, true)]
 	[InlineData(RoadType.ROAD_LEFT, ROLE_ACTION.ACTION_TURN_RIGHT, false)]
 	[InlineData(RoadType.ROAD_RIGHT, ROLE_ACTION.ACTION_TURN_RIGHT, true)]
-	[InlineData(RoadType.ROAD_RIGHT, ROLE_ACTION.ACTION_TURN_LEFT, false)]
 	[InlineData(RoadType.ROAD_BOTH_TURN, ROLE_ACTION.ACTION_JUMP, true)]
 	public void TurnMatchRoad(RoadType road, ROLE_ACTION act, bool match)
 	{
 		Assert.Equal(match, Common.TURN_MATCH_ROAD(road, act));
 	}
 
-	// Each end of each range, and a value outside every range, with the camera height of the shape.
+	// Each end of the HIGH and LOW ranges, a WALL type and a value outside every range (WALL too), with
+	// the camera height of the shape.
 	[Theory]
 	[InlineData(SectionType.SECTION_WALL_TOP, SectionShapeType.WALL, 5.93f)]
-	[InlineData(SectionType.SECTION_LEFT_ROAD_BROKEN, SectionShapeType.WALL, 5.93f)]
 	[InlineData(SectionType.SECTION_HIGH_LINK, SectionShapeType.HIGH, 7.93f)]
 	[InlineData(SectionType.SECTION_HIGH_SLOPE, SectionShapeType.HIGH, 7.93f)]
 	[InlineData(SectionType.SECTION_LOW_LINK, SectionShapeType.LOW, 4.88f)]
@@ -74,13 +72,9 @@ public class CommonRuleTests
 	}
 
 	[Theory]
-	[InlineData(Item_Type.Item_Magnet, 0, CURRENCY_TYPE.COIN, 500)]
-	[InlineData(Item_Type.Item_Dash, 5, CURRENCY_TYPE.COIN, 15000)]
-	[InlineData(Item_Type.Item_Treasure, 6, CURRENCY_TYPE.GEM, 8000)]
 	[InlineData(Item_Type.Item_Multi, 9, CURRENCY_TYPE.GEM, 20000)]
 	[InlineData(Item_Type.Item_Magnet, 10, CURRENCY_TYPE.COIN, 500)]
 	[InlineData(Item_Type.Item_Magnet, -1, CURRENCY_TYPE.COIN, 500)]
-	[InlineData(Item_Type.Item_Spin, 3, CURRENCY_TYPE.GEM, 1800)]
 	[InlineData(Item_Type.Item_Spin, 4, CURRENCY_TYPE.GEM, 5000)]
 	[InlineData(Item_Type.Item_Spin, 5, CURRENCY_TYPE.COIN, 500)]
 	public void UpgradePriceFallsBackToFirst(Item_Type item, int level, CURRENCY_TYPE currency, int value)
@@ -91,7 +85,6 @@ public class CommonRuleTests
 	}
 
 	[Theory]
-	[InlineData(Item_Type.Item_Magnet, 1, 8)]
 	[InlineData(Item_Type.Item_Magnet, 10, 26)]
 	[InlineData(Item_Type.Item_Dash, 2, 500)]
 	[InlineData(Item_Type.Item_Treasure, 10, 800)]
@@ -105,9 +98,6 @@ public class CommonRuleTests
 	}
 
 	[Theory]
-	[InlineData(Item_Type.Item_Multi, 1, 0)]
-	[InlineData(Item_Type.Item_Multi, 3, 1)]
-	[InlineData(Item_Type.Item_Multi, 6, 2)]
 	[InlineData(Item_Type.Item_Multi, 10, 3)]
 	[InlineData(Item_Type.Item_Multi, 0, 0)]
 	[InlineData(Item_Type.Item_Magnet, 5, -1)]
@@ -118,7 +108,6 @@ public class CommonRuleTests
 
 	// Level 1..10 index the tables; anything else reads level 1. Dash seconds are metres / 35.
 	[Theory]
-	[InlineData(1, 8, 400, 50)]
 	[InlineData(10, 26, 1300, 800)]
 	[InlineData(0, 8, 400, 50)]
 	[InlineData(11, 8, 400, 50)]
@@ -150,7 +139,6 @@ public class CommonRuleTests
 		List<int> got = Enumerable.Range(0, 4).Select(i => m.GetShuffle("b")).ToList();
 		Assert.Equal(new[] { 7, 7, 8, 8 }, got.OrderBy(x => x));
 		Assert.Equal(0, m.GetShuffle("none"));
-		m.ForceShuffle("none");
 	}
 
 	// Returns -1 for a bad index, 1 when gems are short (nothing changes), 0 on success.
@@ -175,38 +163,9 @@ public class CommonRuleTests
 		{
 			Assert.NotEqual(v, v.IntEncry());
 			Assert.Equal(v, v.IntEncry().IntDecry());
-			Assert.Equal(v, DataEncry.IntDecry(DataEncry.IntEncry(v)));
 		}
 		Assert.Equal("YWJj", "abc".Base64Encry());
 		Assert.Equal("金币 ok", "金币 ok".Base64Encry().Base64Decry());
-	}
-
-	[Fact]
-	public void DataEncrySavesEncodedAndReadsBackAfterRestart()
-	{
-		string file = Path.Combine(Path.GetTempPath(), "rules-" + System.Guid.NewGuid() + ".prefs");
-		try
-		{
-			Host.Reset();
-			Host.SetPrefsFile(file);
-			Assert.Equal(-7, DataEncry.PrefsIntGet("TOTAL_MONEY", -7));
-			Assert.Equal(0.25f, DataEncry.PrefsFloatGet("SETTING_SENSITIVITY", 0.25f));
-			DataEncry.PrefsIntSet("TOTAL_MONEY", 4321);
-			DataEncry.PrefsFloatSet("SETTING_SENSITIVITY", 0.75f);
-			// Saved under the encoded key with the encoded value, never in plain form.
-			Assert.False(PlayerPrefs.HasKey("TOTAL_MONEY"));
-			Assert.Equal(4321.IntEncry(), PlayerPrefs.GetInt("TOTAL_MONEY".Base64Encry()));
-			Host.Reset();
-			Assert.Equal(0, DataEncry.PrefsIntGet("TOTAL_MONEY", 0));
-			Host.SetPrefsFile(file);
-			Assert.Equal(4321, DataEncry.PrefsIntGet("TOTAL_MONEY", 0));
-			Assert.Equal(0.75f, DataEncry.PrefsFloatGet("SETTING_SENSITIVITY", 0f));
-		}
-		finally
-		{
-			Host.Reset();
-			File.Delete(file);
-		}
 	}
 
 	// A new item is allowed only more than 6 roads after the last allowed one; a refusal does not

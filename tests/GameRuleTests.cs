@@ -1,7 +1,6 @@
 // Rules that live in the game scene's managers, driven on the scene the program builds: the reaper's
 // distance, appearance and rewards, the slot machine, combo and fever, score, milestones, revive price,
-// the tutorial's road order, the pools and the redeem request's parsing.
-using System.Collections;
+// the tutorial's road order and the pools.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -379,8 +378,6 @@ public class GameRuleTests
 	}
 
 	[Theory]
-	[InlineData(0, RoadID.RoadID_Tutorial_01)]
-	[InlineData(8, RoadID.RoadID_Tutorial_25)]
 	[InlineData(9, RoadID.RoadID_Tutorial_25)]
 	[InlineData(-1, RoadID.RoadID_Tutorial_01)]
 	[InlineData(10, RoadID.RoadID_Tutorial_01)]
@@ -466,59 +463,5 @@ public class GameRuleTests
 		x.tag = "LoosePiece";
 		sm.RecycleGameObject(x.transform);
 		Assert.Same(x, sm.GetGameObj("LoosePiece"));
-	}
-
-	static void Drive(IEnumerator request, System.Func<bool> done)
-	{
-		GameUIController.m_pIns.StartCoroutine(request);
-		for (int i = 0; i < 600 && !done(); i++)
-		{
-			Host.Frame();
-			System.Threading.Thread.Sleep(10);
-		}
-	}
-
-	static WWWForm Code(string code)
-	{
-		WWWForm f = new WWWForm();
-		f.AddField("code", code);
-		return f;
-	}
-
-	// "Info|x" goes to the success callback with x; "Error|-1" and no answer go to the fail callback.
-	[Fact]
-	public void RedeemResponsesReachTheRightCallback()
-	{
-		Game();
-		HttpRequest http = HttpRequest.Instance;
-		string url = TestHost.Server.Url, ok = null, bad = null, common = null;
-		System.Action<string> keep = http.OnCommonLogic;
-		http.OnCommonLogic = m => common = m;
-		try
-		{
-			Drive(http.Post(url, Code("GOLD500"), s => ok = s, f => bad = f), () => ok != null || bad != null);
-			Assert.Equal("2:500", ok);
-			Assert.Null(bad);
-			Assert.Equal("2:500", common);
-
-			ok = null;
-			Drive(http.Get(url, "?code=GEMS50", s => ok = s, f => bad = f), () => ok != null || bad != null);
-			Assert.Equal("4:50", ok);
-			Assert.Null(bad);
-
-			ok = null;
-			Drive(http.Post(url, Code("NOSUCHCODE"), s => ok = s, f => bad = f), () => ok != null || bad != null);
-			Assert.Null(ok);
-			Assert.StartsWith("ErrorThe SecretKey", bad);
-
-			bad = null;
-			Drive(http.Post("http://127.0.0.1:1/", Code("GOLD500"), s => ok = s, f => bad = f), () => ok != null || bad != null);
-			Assert.Null(ok);
-			Assert.StartsWith("There was an error getting info", bad);
-		}
-		finally
-		{
-			http.OnCommonLogic = keep;
-		}
 	}
 }

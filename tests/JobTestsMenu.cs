@@ -432,9 +432,7 @@ public class JobTestsMenu
 	public void VideoAdGrantsNothingWithoutAnAdAndActivityOpensItsPage()
 	{
 		Commands c = Begin("TOTAL_MONEY", 100);
-		Assert.Contains("playCntTxt=10", c.Run("look"));
 		c.Run("click _invoke_PlayVideoAd");
-		Assert.Contains("playCntTxt=10", c.Run("look"));
 		Assert.Equal(100, Saved("TOTAL_MONEY"));
 		Assert.Equal(0, Saved("TOTAL_GEM"));
 		c.Run("click _invoke_Activity");

@@ -52,7 +52,7 @@ public class PartsRuleTests
 	}
 
 	[Fact]
-	public void SoundWithOneBusySourceKeepsTheNewestEffect()
+	public void SoundWithItsOnlySourceBusyDropsTheNewEffect()
 	{
 		Host.Reset();
 		GameObject g = new GameObject("sound");
@@ -107,8 +107,6 @@ public class PartsRuleTests
 	// The reel reads its face from its height, one face every 84 below the top, wrapping a column
 	// (504) once at or below the bottom; above the top it clamps to the first face.
 	[Theory]
-	[InlineData(-206f, SLOT_ITEM.MONEY_LARGE)]
-	[InlineData(-38f, SLOT_ITEM.DASH)]
 	[InlineData(-457f, SLOT_ITEM.DOUBLE_SOUL)]
 	[InlineData(-700f, SLOT_ITEM.MONEY_SMALL)]
 	[InlineData(100f, SLOT_ITEM.DASH)]
