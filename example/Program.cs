@@ -6,8 +6,10 @@ using UnityEngine;
 
 public static class Program
 {
-	public static int Main()
+	public static int Main(string[] args)
 	{
+		// "billing" starts the game with the scene's billing switch on.
+		Scenes.ActiveBilling = Array.IndexOf(args, "billing") >= 0;
 		Host.SetPrefsFile(Path.Combine(Directory.GetCurrentDirectory(), "profile.prefs"));
 		using (RedeemServer server = new RedeemServer(Scenes.RedeemCodes))
 		{

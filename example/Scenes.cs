@@ -17,6 +17,8 @@ public static class Scenes
 		{ "STARTER", "2:1000;4:100;5:2;6:1;7:1;8:1;9:1" },
 	};
 	public static string RedeemUrl = "";
+	// The scene's billing switch (GameUIController.m_ActiveBilling), off unless the program is started with "billing".
+	public static bool ActiveBilling;
 
 	public static void Register(string redeemUrl)
 	{
@@ -151,6 +153,8 @@ public static class Scenes
 			"RedeemTip:RedeemSuccessTip,RedeemFailNoNetTip,RedeemFailUselessTip,_invoke_redeemsuccess_close",
 			"Hidden:_invoke_Revive",
 		};
+		// With billing on, the revive dialog the code shows is ResurrectHeroTip: the controls it uses sit there.
+		const string BillingLayout = "ResurrectHeroTip:ReviveTipYesBtn,_invoke_Resurrect_No,ReviveCountTxt,ReviveWord,ReviveRightNow,ReviveUseTip,RevivePurchaseTip";
 		// GameUIController fields that are the objects of its buttons.
 		static readonly Dictionary<string, string> Alias = new Dictionary<string, string>
 		{
@@ -186,7 +190,10 @@ public static class Scenes
 
 		public void Build(bool tools)
 		{
-			foreach (string l in Layout)
+			List<string> lines = new List<string>(Layout);
+			if (ActiveBilling)
+				lines.Add(BillingLayout);
+			foreach (string l in lines)
 			{
 				string[] kv = l.Split(':');
 				foreach (string n in kv[1].Split(','))
@@ -412,6 +419,7 @@ public static class Scenes
 			ui = Make("UIRoot", root, new Vector3(0, 1000, 0)).transform;
 			gui = Make("GameUIController", ui, Vector3.zero, typeof(GameUIController)).GetComponent<GameUIController>();
 			gui.m_RedeemUrl = RedeemUrl;
+			gui.m_ActiveBilling = ActiveBilling;
 			gui.UICamera = Make("UICamera", ui, new Vector3(0, 0, -10), typeof(Camera), typeof(CameraUIControl)).GetComponent<Camera>();
 			Make("UI_RotateGear", ui, Vector3.zero, typeof(UI_RotateGear));
 			UIPanelManager pm = Make("PanelManager", ui, Vector3.zero, typeof(UIPanelManager)).GetComponent<UIPanelManager>();

@@ -27,26 +27,18 @@ public class JobTestsMenu
 		return Restart();
 	}
 
-	// The program started again on the same profile file.
-	static Commands Restart()
-	{
-		Commands c = TestHost.Start(Prefs);
-		c.Run("wait 1");
-		return c;
-	}
-
-	// As Begin, with the scene's billing switch on (set before the game's Start, as a scene file would):
-	// the shop's pack buttons then go to billing, which answers unpaid.
+	// As Begin, with the program's "billing" start option: the shop's pack buttons then go to billing, which
+	// answers unpaid.
 	static Commands BeginWithBilling(params object[] saved)
 	{
 		Seed(saved);
-		Host.Reset();
-		Host.SetPrefsFile(Prefs);
-		Commands c = new Commands();
-		Scenes.Register(TestHost.Server.Url);
-		Host.LoadScene("menu");
-		Host.Frame();
-		GameUIController.m_pIns.m_ActiveBilling = true;
+		return Restart(true);
+	}
+
+	// The program started again on the same profile file.
+	static Commands Restart(bool billing = false)
+	{
+		Commands c = TestHost.Start(Prefs, billing);
 		c.Run("wait 1");
 		return c;
 	}
@@ -220,9 +212,9 @@ public class JobTestsMenu
 	}
 
 	[Fact]
-	public void PaidPackFailsThroughBillingAndTheFreeGiftIsGranted()
+	public void PaidPacksFailThroughBillingReviveItemsAndTheFreeGiftWork()
 	{
-		Commands c = BeginWithBilling("SlotNum", 0);
+		Commands c = BeginWithBilling("SlotNum", 0, "REVIVE_COUNT", 1, "PLAY_GAME_COUNT", 1);
 		c.Run("click _invoke_SecretShop");
 		Assert.Equal("IAPPanel", Panel());
 		c.Run("click _invoke_ShowPurchaseCoinTip_Lv1");
@@ -237,12 +229,27 @@ public class JobTestsMenu
 		Assert.Equal(2, Host.LogLines.Count(l => l.StartsWith("Unity PurchaseResult:FAILED")));
 		Assert.Equal(0, Saved("TOTAL_GEM"));
 
+		// A death offers the revive item in the dialog shown; it revives and is used up. At the next death the
+		// paid revive goes to billing and fails; declining it ends the run with the free gift.
 		c.Run("key escape");
 		c.Run("click _invoke_StartGame");
+		Assert.True(WaitFor(c, () => Shown("ReviveUseTip") && Shown("ResurrectHeroTip"), 10));
+		Assert.Equal("1", Text("ReviveCountTxt"));
+		c.Run("click ReviveTipYesBtn");
+		Assert.Equal(0, Saved("REVIVE_COUNT"));
+		Assert.False(RoleControl.m_pIns.m_bDead);
+		Assert.True(WaitFor(c, () => Shown("RevivePurchaseTip"), 20));
+		Assert.Equal("0", Text("ReviveCountTxt"));
+		c.Run("click ReviveTipYesBtn");
+		c.Run("frames 2");
+		Assert.Equal(3, Host.LogLines.Count(l => l.StartsWith("Unity PurchaseResult:FAILED")));
+		Assert.True(RoleControl.m_pIns.m_bDead && Shown("RevivePurchaseTip"));
+		c.Run("click _invoke_Resurrect_No");
 		Assert.True(WaitFor(c, () => Shown("FreeGift"), 60));
 		Assert.Equal("FinishPanel", Panel());
+		int banked = Saved("TOTAL_MONEY");
 		c.Run("click PurchaseConformBtn");
-		Assert.Equal(300, Saved("TOTAL_MONEY"));
+		Assert.Equal(banked + 300, Saved("TOTAL_MONEY"));
 		Assert.Equal(300, Saved("TOTAL_GEM"));
 		Assert.Equal(2, UI_SlotMachine.m_pIns.GetSpinNum());
 		Assert.True(Shown("IAPTips6"));
@@ -264,6 +271,8 @@ public class JobTestsMenu
 		Assert.Contains("NotEnoughJewelsTipWithoutBuy", Tips(c));
 		Assert.Equal(50, Saved("TOTAL_GEM"));
 		Assert.Equal(12000, Saved("TOTAL_MONEY"));
+		c.Run("click _invoke_NotEnoughJewels_No");
+		Assert.DoesNotContain("NotEnoughJewelsTipWithoutBuy", Tips(c));
 		NoExceptions();
 	}
 

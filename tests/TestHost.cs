@@ -20,9 +20,11 @@ public static class TestHost
 
 	// Resets the engine (in-memory prefs), loads the menu and runs a frame, as Program.Main does; the menu's
 	// Start loads "game", so the game scene is up on return. Returns the typed-command layer. With a profile
-	// file the saved profile is read from it and kept in it, as the program's profile.prefs.
-	public static Commands Start(string prefsFile = null)
+	// file the saved profile is read from it and kept in it, as the program's profile.prefs; billing is the
+	// program's "billing" start option.
+	public static Commands Start(string prefsFile = null, bool billing = false)
 	{
+		Scenes.ActiveBilling = billing;
 		Host.Reset();
 		if (prefsFile != null)
 			Host.SetPrefsFile(prefsFile);

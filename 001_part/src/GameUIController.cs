@@ -1769,6 +1769,8 @@ public class GameUIController : MonoBehaviour
     public void _invoke_NotEnoughJewels_No()
     {
         NotEnoughJewelsTip.SetActive(false);
+        // The gem exchange shows the variant without a buy button, also with billing on.
+        NotEnoughJewelsTipWithoutBuy.SetActive(false);
     }
 
     public void UpdateMoneyDisplay()
