@@ -360,6 +360,14 @@ public class JobTestsRun
 		Assert.False(Hero.m_bDead);
 		Assert.True(Gui.m_Distance > d + 10);
 		Assert.Equal(999, Ahead(Commands.Look(), "block"));
+		// Killed by the monster's hit, he is revived with his full HP again.
+		Play(c, () => Hero.m_bDead, attack: false, mayDie: true);
+		c.Run("wait 1");
+		Assert.Contains("hp=0 ", c.Run("look"));
+		c.Run("click ReviveTipYesBtn");
+		c.Run("wait 3.5");
+		Assert.Contains("hp=1 state=Running", c.Run("look"));
+		Assert.True(Gui.m_Bloods[0].GetComponent<Renderer>().enabled);
 		NoExceptions();
 	}
 

@@ -329,6 +329,14 @@ public class RoleControl : MonoBehaviour {
 		local.y = GroundHeight(info, local);
 		transform.position = rt.TransformPoint(local);
 		m_bDead = false;
+		// Full HP again, as at the start of a run (the tutorial hero's in the tutorial); the fever
+		// he has earned stays, and his items already ended with his death.
+		int fever = RoleLogic.m_pIns.m_Fever;
+		if(TutorialManager.m_pIns.m_Enable)
+			RoleLogic.m_pIns.ChangeTutorialHero();
+		else
+			RoleLogic.m_pIns.LogicInfoInit();
+		RoleLogic.m_pIns.SetFeverValue(fever);
 		ClearTips();
 		PlayRunAnim();
 		Shadow.m_pIns.SetRenderEnable(true);
