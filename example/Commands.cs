@@ -201,7 +201,7 @@ public class Commands
 		s.Append("\ntips:");
 		foreach (GameObject g in Host.AllObjects)
 		{
-			if (g == null || !g.activeInHierarchy || !(g.name.Contains("Tip") || g.name.Contains("Dialog")) || g.GetComponent<UIButton>() != null || g.GetComponent<SpriteText>() != null)
+			if (g == null || !g.activeInHierarchy || !(g.name.Contains("Tip") || g.name.Contains("Dialog") || g.name.Contains("DeathPic")) || g.GetComponent<UIButton>() != null || g.GetComponent<SpriteText>() != null)
 				continue;
 			Renderer r = g.GetComponent<Renderer>();
 			if (r == null || r.enabled)
@@ -220,6 +220,12 @@ public class Commands
 			for (int i = 0; i < info.m_SectionList.Count; i++)
 				if (info.m_SectionList[i].m_bBlock && (i + 0.5f) * RoadInfo.SECTION_LENGTH > z)
 					s.Append(", block in ").Append((int)((i + 0.5f) * RoadInfo.SECTION_LENGTH - z)).Append('m');
+			for (int i = 0; i < info.m_SectionList.Count; i++)
+			{
+				SectionType t = info.m_SectionList[i].m_type;
+				if ((t == SectionType.SECTION_NORMAL_LEFT_BROKEN || t == SectionType.SECTION_NORMAL_RIGHT_BROKEN) && (i + 1) * RoadInfo.SECTION_LENGTH > z)
+					s.Append(t == SectionType.SECTION_NORMAL_LEFT_BROKEN ? ", broken left in " : ", broken right in ").Append((int)(i * RoadInfo.SECTION_LENGTH - z)).Append('m');
+			}
 			foreach (float m in info.m_MonsterPosList)
 				if (m > z)
 					s.Append(", monster in ").Append((int)(m - z)).Append('m');

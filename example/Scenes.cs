@@ -349,6 +349,10 @@ public static class Scenes
 			float w = 2 * Common.ROAD_WIDTH + 1;
 			pi.m_EmptyObj = Prefab("EmptyObj", null);
 			pi.m_SectionPrefabArray = Prefabs(Names("Section", 11), (g, i) => Box(g, new Vector3(0, -1.5f, 5), new Vector3(w, 1, 10)));
+			// The broken sections' piece: a burning hazard over its broken left half.
+			GameObject broken = Make("BrokenHalf", pi.m_SectionPrefabArray[2].transform, Vector3.zero);
+			broken.layer = Common.DEATH;
+			Box(broken, new Vector3(-w / 4, 0.5f, 5), new Vector3(w / 2, 1, 10));
 			pi.m_OrnamentArray = Prefabs(Names("Ornament", 6), null);
 			pi.m_StuffList = Prefabs(Names("Stuff", 6), null);
 			pi.m_BlockList = Prefabs(Names("Block", 6), (g, i) => { g.layer = Common.ROAD_BLOCK_COLLIDER; Box(g, new Vector3(0, 0.5f, 0), new Vector3(w, 1, 1)); });

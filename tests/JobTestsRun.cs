@@ -170,6 +170,19 @@ public class JobTestsRun
 		Assert.InRange((int)Gui.m_Distance, 25, 30);
 		Assert.True(Gui.m_DeathPicBlock.GetComponent<Renderer>().enabled);
 		Assert.Contains("ResurrectHeroTipWithGold", look);
+
+		// Road 04 first (this seed): tilted right, the hero passes the left-broken section on its
+		// whole side; staying there, he burns on the right-broken one.
+		c = Start();
+		UnityEngine.Random.seed = 3;
+		c.Run("click _invoke_StartGame");
+		Play(c, () => Ahead(Commands.Look(), "broken left") <= 5);
+		c.Run("tilt 0.4");
+		Play(c, () => Ahead(Commands.Look(), "broken right") <= 5);
+		Play(c, () => Hero.m_bDead, mayDie: true);
+		look = c.Run("look");
+		Assert.Contains("broken right in 0m", look);
+		Assert.True(Gui.m_DeathPicBurn.GetComponent<Renderer>().enabled);
 		NoExceptions();
 	}
 

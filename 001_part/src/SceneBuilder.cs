@@ -144,7 +144,12 @@ public class SceneBuilder : MonoBehaviour
 			float z = i * RoadInfo.SECTION_LENGTH;
 			// Ornaments and stuff alternate sides from section to section.
 			float side = (i % 2 == 0) ? -1f : 1f;
-			Place(road, prefabs.getSceneObject(section.m_type), 0f, y, z);
+			GameObject piece = Place(road, prefabs.getSceneObject(section.m_type), 0f, y, z);
+			// Both broken sections share one piece, broken on its left; the right-broken one is laid mirrored.
+			if(section.m_type == SectionType.SECTION_NORMAL_LEFT_BROKEN || section.m_type == SectionType.SECTION_NORMAL_RIGHT_BROKEN)
+			{
+				piece.transform.localScale = new Vector3(section.m_type == SectionType.SECTION_NORMAL_RIGHT_BROKEN ? -1f : 1f, 1f, 1f);
+			}
 			if(Common.GenerateSceneObj(section.m_type))
 			{
 				float x = Common.ROAD_WIDTH + ORNAMENT_SIDE;
