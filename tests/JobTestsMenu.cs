@@ -352,7 +352,10 @@ public class JobTestsMenu
 			note("Jump", jump.m_TeachTipSwipe);
 			note("Tilt", tilt.m_TeachTipTilt);
 			note("Attack", attack.m_TeachTipAttack);
+			note("Soul", attack.m_absorbeSoulTip);
 			note("Death", death.m_TeachTipCatchDeath);
+			// The soul tip is gone before the reaper step.
+			Assert.False(seen.Contains("Death") && attack.m_absorbeSoulTip.GetComponent<Renderer>().enabled);
 			if (turn.m_LeftArrow.GetComponent<Animation>().IsPlaying("ShowLeftArrow") || turn.m_RightArrow.GetComponent<Animation>().IsPlaying("ShowRightArrow"))
 				arrows++;
 			if (jump.m_UpArrow.GetComponent<Animation>().IsPlaying("ShowUpArrow"))
@@ -374,7 +377,7 @@ public class JobTestsMenu
 				c.Run("tap");
 		}
 		Assert.False(tm.m_Enable, look);
-		Assert.Equal(new[] { "Turn", "Jump", "Tilt", "Attack", "Death" }, seen);
+		Assert.Equal(new[] { "Turn", "Jump", "Tilt", "Attack", "Soul", "Death" }, seen);
 		Assert.True(arrows > 0 && upArrows > 0);
 		Assert.Equal(0, Saved("SETTING_TUTORIAL"));
 		c.Run("wait 3.5");

@@ -74,9 +74,11 @@ public class RoadInfoManager
 		// Tutorial: tilting for coins at the sides.
 		Add(RoadID.RoadID_Tutorial_16, RIGHT, WALL, null,
 			S(NC), S(NC), S(NC), S(NC), S(NC, CL), S(NC, CL), S(NC, CR), S(NC, CR), S(NC), S(NC), S(NR));
-		// Tutorial: monsters to attack.
+		// Tutorial: monsters to attack, met while the attack tips show; the road runs on until the
+		// step's soul tip (8 s of tips, then 7 s) has come and gone, after a retry too.
 		Add(RoadID.RoadID_Tutorial_19, LEFT, WALL, new float[] { 75f, 95f, 115f },
-			S(NC), S(NC), S(NC, CC), S(NC), S(NC), S(NC), S(NC), S(NC), S(NC), S(NC), S(NC), S(NC), S(NL));
+			S(NC), S(NC), S(NC, CC), S(NC), S(NC), S(NC), S(NC), S(NC), S(NC), S(NC), S(NC), S(NC),
+			S(NC), S(NC), S(NC), S(NC), S(NC), S(NC), S(NC), S(NC), S(NC), S(NL));
 		// Tutorial: the reaper; road 25 repeats until he is beaten.
 		Add(RoadID.RoadID_Tutorial_22, LEFT, WALL, null,
 			S(NC), S(NC, CC), S(NC), S(NC, CC), S(NC), S(NC, CC), S(NC), S(NL));
