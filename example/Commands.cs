@@ -1,8 +1,10 @@
 // The typed-command layer: one line as a player types it is run against the loaded scene, and what it
 // printed (log lines as they came, then the command's own answer) is returned.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -76,7 +78,13 @@ public class Commands
 					Host.Frame();
 					break;
 				case "tilt":
-					Host.Acceleration = new Vector3(F(arg), 0, 0);
+					Host.Acceleration = new Vector3(F(arg), a.Length > 2 ? F(a[2]) : 0, 0);
+					Host.Frame();
+					break;
+				case "focus":
+					if (arg != "on" && arg != "off")
+						throw new FormatException();
+					Host.SetFocus(arg == "on");
 					Host.Frame();
 					break;
 				case "key":
@@ -139,7 +147,15 @@ public class Commands
 		}
 	}
 
-	// The control of that name that the player can see, or null after saying why not.
+	// Drawn: active, with its renderer (if any) on; a touch reaches it only if its collider (if any) is on too.
+	static bool Drawn(GameObject g, bool touch = false)
+	{
+		Renderer r = g.GetComponent<Renderer>();
+		Collider c = g.GetComponent<Collider>();
+		return g.activeInHierarchy && (r == null || r.enabled) && (!touch || c == null || c.enabled);
+	}
+
+	// The control of that name that the player can see and touch, or null after saying why not.
 	T Shown<T>(string name) where T : Component
 	{
 		bool seen = false;
@@ -147,7 +163,7 @@ public class Commands
 		{
 			if (g == null || g.name != name || g.GetComponent<T>() == null)
 				continue;
-			if (g.activeInHierarchy)
+			if (Drawn(g, true))
 				return g.GetComponent<T>();
 			seen = true;
 		}
@@ -159,7 +175,7 @@ public class Commands
 	{
 		Component c = null;
 		foreach (GameObject g in Host.AllObjects)
-			if (g != null && g.name == name && g.activeInHierarchy && (g.GetComponent<UIButton>() != null || g.GetComponent<UIRadioBtn>() != null))
+			if (g != null && g.name == name && Drawn(g, true) && (g.GetComponent<UIButton>() != null || g.GetComponent<UIRadioBtn>() != null))
 				c = g.GetComponent<UIButton>() ?? (Component)g.GetComponent<UIRadioBtn>();
 		if (c == null)
 			Shown<UIButton>(name);
@@ -182,7 +198,7 @@ public class Commands
 		s.Append("\npanel: ").Append(panel != null ? panel.name : "-").Append("\ntexts:");
 		foreach (GameObject g in Host.AllObjects)
 		{
-			SpriteText t = g != null && g.activeInHierarchy ? g.GetComponent<SpriteText>() : null;
+			SpriteText t = g != null && Drawn(g) ? g.GetComponent<SpriteText>() : null;
 			if (t != null && !string.IsNullOrEmpty(t.Text))
 				s.Append(' ').Append(g.name).Append('=').Append(t.Text);
 		}
@@ -203,10 +219,26 @@ public class Commands
 		{
 			if (g == null || !g.activeInHierarchy || !(g.name.Contains("Tip") || g.name.Contains("Dialog") || g.name.Contains("DeathPic")) || g.GetComponent<UIButton>() != null || g.GetComponent<SpriteText>() != null)
 				continue;
-			Renderer r = g.GetComponent<Renderer>();
-			if (r == null || r.enabled)
+			if (Drawn(g))
 				s.Append(' ').Append(g.name);
 		}
+		s.Append("\nsounds:");
+		foreach (GameObject g in Host.AllObjects)
+			foreach (AudioSource a in g != null && g.activeInHierarchy ? g.GetComponents<AudioSource>() : new AudioSource[0])
+				if (a.isPlaying)
+					s.Append(' ').Append(a.clip.name).Append('=').Append(a.volume.ToString("0.##", CultureInfo.InvariantCulture)).Append(a.mute ? " muted" : "");
+		// The effects are the clones of the effect factory's prefabs and of the lightning.
+		s.Append("\neffects:");
+		List<string> kinds = new List<string>();
+		if (EffectFactory.m_pInstance != null)
+			foreach (FieldInfo f in typeof(EffectFactory).GetFields(BindingFlags.Instance | BindingFlags.Public))
+				kinds.Add(((GameObject)f.GetValue(EffectFactory.m_pInstance)).name + "(Clone)");
+		if (PrefabInterface.m_pIns != null)
+			foreach (GameObject e in PrefabInterface.m_pIns.m_EffectList)
+				kinds.Add(e.name + "(Clone)");
+		foreach (GameObject g in Host.AllObjects)
+			if (g != null && g.activeInHierarchy && kinds.Contains(g.name))
+				s.Append(' ').Append(g.name.Substring(0, g.name.Length - 7));
 		if (RoleControl.m_pIns != null)
 			s.Append("\nhero: distance=").Append((int)gui.m_Distance).Append(" hp=").Append(RoleLogic.m_pIns.m_HP)
 				.Append(" state=").Append(RoleControl.m_pIns.getCharacterState()).Append(RoleControl.m_pIns.m_bDead ? " dead" : "");

@@ -70,7 +70,7 @@ public static class Scenes
 	}
 
 	// Gives a clip its length and events; an event is "name" or "name:int" after its time.
-	static void Clip(Animation a, string name, float length, WrapMode mode, params object[] events)
+	static AnimationClip Clip(Animation a, string name, float length, WrapMode mode, params object[] events)
 	{
 		AnimationClip clip = new AnimationClip();
 		clip.name = name;
@@ -89,6 +89,19 @@ public static class Scenes
 			clip.AddEvent(e);
 		}
 		a.AddClip(clip, name);
+		return clip;
+	}
+
+	// Keys the clip's object drawn (1) or hidden (0) from these times on: its renderer, and its collider
+	// too for a control.
+	static void Draws(AnimationClip clip, bool control, params float[] timeValue)
+	{
+		Keyframe[] keys = new Keyframe[timeValue.Length / 2];
+		for (int i = 0; i < keys.Length; i++)
+			keys[i] = new Keyframe(timeValue[2 * i], timeValue[2 * i + 1]);
+		clip.SetCurve("", typeof(Renderer), "m_Enabled", new AnimationCurve(keys));
+		if (control)
+			clip.SetCurve("", typeof(Collider), "m_Enabled", new AnimationCurve(keys));
 	}
 
 	// Hero clips; the demon's attacks show its waves, the robot's show its hand.
@@ -179,6 +192,12 @@ public static class Scenes
 		// Runtime state the code assigns itself.
 		static readonly HashSet<string> Skip = new HashSet<string> { "m_CurrentModel", "m_CurrentRenderer", "m_CurrentLaserEffect",
 			"m_CurrentRolePosTransform", "m_CurrentAnimEvent", "MessageDelegateObject", "m_animation" };
+		// The clips the tutorial plays on its pointers by name (or as their first clip).
+		static readonly Dictionary<string, string> UiClips = new Dictionary<string, string>
+		{
+			{ "m_LeftArrow", "LeftArrowInit ShowLeftArrow" }, { "m_RightArrow", "RightArrowInit ShowRightArrow" },
+			{ "m_UpArrow", "UpArrowInit ShowUpArrow" }, { "m_Phone", "Tilt" }, { "m_Finger", "Tap" },
+		};
 		// Tips the code shows through their animation or renderer; the others are dialogs shown with SetActive.
 		static readonly HashSet<string> AnimTips = new HashSet<string> { "m_ShowTips", "m_SoulFullTip", "m_SoulFullTipCircle", "m_RewardCoinTip" };
 
@@ -408,6 +427,8 @@ public static class Scenes
 			GameObject r = Make(name, prefabs, Vector3.zero);
 			r.tag = name;
 			GameObject body = Make(name + "Body", r.transform, Vector3.zero, typeof(Animation));
+			// The model faces back along the road, toward the hero.
+			body.transform.localRotation = Quaternion.LookRotation(new Common().MONSTER_LOOK_DIRECTION);
 			Clip(body.GetComponent<Animation>(), "fly", 1f, WrapMode.ClampForever);
 			GameObject ctrl = Make(name + "Ctrl", body.transform, Vector3.zero, typeof(Animation), typeof(MeshRenderer), typeof(MonsterControl));
 			ctrl.GetComponent<MonsterControl>().m_monsterType = type;
@@ -458,10 +479,18 @@ public static class Scenes
 			UiObj("m_RewardCoinTip").AddComponent<SpriteText>();
 			UIButton play = UiObj("_Invoke_BeforeStartGame").GetComponent<UIButton>();
 			play.gameObject.AddComponent<PlayBackAnimController>().m_Color = play;
+			Clip(play.GetComponent<Animation>(), "PlayBackAnim", 1f, WrapMode.Loop);
 
+			// The shop models' controller: a joke's bool leads from Idle to the joke, which plays through and goes back.
+			RuntimeAnimatorController jokes = new RuntimeAnimatorController();
+			jokes.AddTransition("ToJoke1", Motion("joke1", 2f));
+			jokes.AddTransition("ToJoke2", Motion("joke2", 2.5f));
 			GameObject[] models = new GameObject[6];
 			for (int i = 0; i < 6; i++)
+			{
 				models[i] = Make("roleModel" + i, uiObjs["ShopPanel"].transform, Vector3.zero, typeof(Animator), typeof(HeroModelAnimControl));
+				models[i].GetComponent<Animator>().runtimeAnimatorController = jokes;
+			}
 			gui.roleModel = models;
 			gui.DoorEffectRoot = Make("DoorEffectRoot", Find<SceneStartObj>().transform, new Vector3(0, 1, 3)).transform;
 			gui.MainCamera = Find<CameraFocus>().m_ChildObj.GetComponent<Camera>();
@@ -486,6 +515,14 @@ public static class Scenes
 			sm.m_PullRoot = UiObj("PullSlot").GetComponent<Animation>();
 			Clip(sm.m_PullRoot, "Pull", 1f, WrapMode.Once);
 			sm.m_RewardTipOpen = UiObj("UpdatePanel");
+		}
+
+		static AnimationClip Motion(string name, float length)
+		{
+			AnimationClip c = new AnimationClip();
+			c.name = name;
+			c.length = length;
+			return c;
 		}
 
 		T Find<T>()
@@ -606,7 +643,30 @@ public static class Scenes
 			foreach (TutorialBase t in root.GetComponentsInChildren<TutorialBase>(true))
 				foreach (FieldInfo f in t.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 					if (f.GetValue(t) is GameObject g)
+					{
 						g.GetComponent<Renderer>().enabled = false;
+						if (f.Name == "m_TryAgainTip" || f.Name == "m_NiceJobTip")
+							Draws(Clip(g.GetComponent<Animation>(), "Show", 1.5f, WrapMode.Once), false, 0f, 1f, 1.5f, 0f);
+						else if (UiClips.ContainsKey(f.Name))
+							foreach (string n in UiClips[f.Name].Split(' '))
+								Clip(g.GetComponent<Animation>(), n, 1f, n.EndsWith("Init") ? WrapMode.Once : WrapMode.Loop);
+					}
+			// The clips the run's panel plays: the use-item buttons appear and disappear, the buff icons show (the
+			// dash's blinks near its end), the tips show while they play.
+			foreach (GameObject b in new[] { gui.m_DoubleCoinsObj, gui.m_DoubleSoulObj, gui.m_BoostAheadObj })
+			{
+				Draws(Clip(b.GetComponent<Animation>(), "ItemAppear", 0.5f, WrapMode.Once), true, 0f, 1f);
+				Draws(Clip(b.GetComponent<Animation>(), "ItemDisappear", 0.5f, WrapMode.Once), true, 0f, 1f, 0.5f, 0f);
+			}
+			foreach (GameObject b in new[] { gui.m_BuffDoubleCoinsObj, gui.m_BuffDoubleSoulObj, gui.m_BuffDashObj })
+			{
+				Draws(Clip(b.GetComponent<Animation>(), "BuffStart", 1f, WrapMode.Loop), false, 0f, 1f);
+				Draws(Clip(b.GetComponent<Animation>(), "BuffEnd", 0.5f, WrapMode.Loop), false, 0f, 1f, 0.25f, 0f);
+			}
+			Draws(Clip(gui.m_ShowTips.GetComponent<Animation>(), "Show", 2f, WrapMode.Once), false, 0f, 1f, 2f, 0f);
+			Draws(Clip(gui.m_RewardCoinTip.GetComponent<Animation>(), "Show", 1.5f, WrapMode.Once), false, 0f, 1f, 1.5f, 0f);
+			Clip(gui.m_SoulFullTip.GetComponent<Animation>(), "Blink", 1f, WrapMode.Loop);
+			Clip(gui.m_GameNewRecord.GetComponent<Animation>(), "Show", 1.5f, WrapMode.Once);
 			GameObject mask = Find<TutorialManager>().m_TutorialMask;
 			mask.GetComponent<Renderer>().enabled = false;
 			mask.GetComponent<Collider>().enabled = false;

@@ -68,8 +68,13 @@ public class JobTestsMenu
 
 	static string Tips(Commands c)
 	{
-		string look = c.Run("look");
-		return look.Split('\n').First(l => l.StartsWith("tips:"));
+		return Line(c, "tips:");
+	}
+
+	// The line of "look" that starts so.
+	static string Line(Commands c, string head)
+	{
+		return c.Run("look").Split('\n').First(l => l.StartsWith(head));
 	}
 
 	static int Saved(string key)
@@ -101,6 +106,15 @@ public class JobTestsMenu
 		c.Run("wait 0.5");
 		Assert.Equal("ShopPanel", Panel());
 		Assert.True(Shown("roleModel0") && Shown("m_BtnHeroEquip"));
+		// The hero on show tells a joke after 3 s, plays it through, and waits for the next.
+		Animator hero = Obj("roleModel0").GetComponent<Animator>();
+		System.Func<string> state = () => new[] { "Idle", "joke1", "joke2" }.First(n => Animator.StringToHash("Base Layer." + n) == hero.GetCurrentAnimatorStateInfo(0).nameHash);
+		c.Run("wait 2.8");
+		Assert.StartsWith("joke", state());
+		c.Run("wait 2.6");
+		Assert.Equal("Idle", state());
+		c.Run("wait 1");
+		Assert.Equal("Idle", state());
 		c.Run("click ChangePresentShowRole_Left");
 		Assert.True(Shown("roleModel5") && !Shown("roleModel0") && Shown("m_HeroesGemIcon"));
 		Assert.Equal("5000", Text("m_BtnHeroMoneyText"));
@@ -137,13 +151,17 @@ public class JobTestsMenu
 	[Fact]
 	public void PowerupUpgradeCostsCoinsAndRaisesTheLevel()
 	{
-		Commands c = Begin("TOTAL_MONEY", 2000);
+		Commands c = Begin("TOTAL_MONEY", 2000, "ITEM_MAN_SlotMachine", 4, "TOTAL_GEM", 5000);
 		c.Run("click _invoke_MainToShop");
 		c.Run("wait 0.5");
 		c.Run("click _invoke_ShopToPowerup");
 		Assert.Equal("PowerupPanel", Panel());
 		Assert.Equal("0", Text("m_ItemLevel0"));
 		Assert.Equal("500", Text("m_ItemPrice0"));
+		// At the top level the level and price are no longer shown.
+		Assert.Contains(" m_ItemPrice3=5000 ", c.Run("look"));
+		c.Run("click _invoke_item_upgrade5");
+		Assert.DoesNotContain("m_ItemPrice3=", c.Run("look"));
 
 		c.Run("click _invoke_item_upgrade1");
 		Assert.Equal("1", Text("m_ItemLevel0"));
@@ -487,16 +505,15 @@ public class JobTestsMenu
 		c.Run("click _invoke_DisableSound");
 		c.Run("key escape");
 		c.Run("click _invoke_StartGame");
-		Assert.True(music[1].isPlaying && !music[0].isPlaying);
-		AudioSource door = SoundController.m_pIns.GetComponents<AudioSource>().Single(s => s.isPlaying);
-		Assert.Equal("Door_Broken", door.clip.name);
-		Assert.Equal(0f, door.volume);
+		Assert.Equal("sounds: Music2=1 Door_Broken=0", Line(c, "sounds:"));
 		c.Run("wait 1.5");
-		Assert.False(door.isPlaying);
+		Assert.DoesNotContain("Door_Broken", Line(c, "sounds:"));
 		c.Run("key escape");
 		c.Run("key escape");
 		Assert.Equal("InitPanel", Panel());
-		Assert.True(music[0].isPlaying && !music[1].isPlaying);
+		string sounds = Line(c, "sounds:");
+		Assert.StartsWith("sounds: Music1=1", sounds);
+		Assert.DoesNotContain("Music2", sounds);
 		NoExceptions();
 	}
 
@@ -504,7 +521,7 @@ public class JobTestsMenu
 	public void EffectsAreDestroyedAfterTheirTime()
 	{
 		Commands c = Begin("TOTAL_MONEY", 5000);
-		System.Func<string, int> live = n => Host.AllObjects.Count(g => g.name.StartsWith(n) && g.activeInHierarchy);
+		System.Func<string, int> live = n => Line(c, "effects:").Split(' ').Count(e => e == n);
 		c.Run("click _invoke_StartGame");
 		Assert.Equal(1, live("EffectDoorBroken"));
 		c.Run("wait 1.5");
@@ -537,7 +554,7 @@ public class JobTestsMenu
 
 		Transform acc = Obj("AccelerationScript").transform, cam = Obj("CameraMove").transform, move = Obj("Testmove").transform;
 		float camZ = cam.position.z, moveZ = move.position.z;
-		Host.Acceleration = new Vector3(0, -0.1f, 0);
+		c.Run("tilt 0 -0.1");
 		c.Run("wait 1");
 		Assert.Equal(0.6f, acc.position.x, 2);
 		Assert.Equal(moveZ + 20.7f, move.position.z, 0);
@@ -557,6 +574,8 @@ public class JobTestsMenu
 		c.Run("gui Test");
 		c.Run("wait 1");
 		Assert.True(move.position.z > z + 15);
+		c.Run("focus off");
+		Assert.Contains("[warning] &YYYYYY   False", Host.LogLines);
 		NoExceptions();
 	}
 }

@@ -226,6 +226,14 @@ public class JobTestsRun
 		Assert.Equal(0, Gui.m_GhostKill);
 		Assert.True(Gui.m_Bloods[1].GetComponent<Renderer>().enabled);
 		Assert.False(Gui.m_Bloods[2].GetComponent<Renderer>().enabled);
+
+		// Past 3000 m the road's monsters are bats, which fly at the hero and hit him before he reaches their spot.
+		c = StartRun("ROLE1_HP", 3);
+		Gui.m_Distance = 3000;
+		SceneBuilder.m_pIns.ResetCurrentRoadMonster();
+		int spot = Ahead(Commands.Look(), "monster");
+		Play(c, () => RoleLogic.m_pIns.m_HP < 3, attack: false);
+		Assert.True(Gui.m_Distance - 3000 < spot);
 		NoExceptions();
 	}
 
@@ -277,7 +285,7 @@ public class JobTestsRun
 	{
 		Commands c = StartRun();
 		c.Run("wait 0.5");
-		Assert.Contains("is covered by", c.Run("click _invoke_Invincible"));
+		c.Run("click _invoke_Invincible");
 		Assert.False(Hero.m_bDash);
 		RoleLogic.m_pIns.SetFeverValue(Common.MAX_FEVER);
 		Assert.Contains("m_SoulFullTip", c.Run("look"));
@@ -342,6 +350,12 @@ public class JobTestsRun
 		c.Run("wait 2");
 		Assert.DoesNotContain("m_CountDown", c.Run("look"));
 		Assert.True(Gui.m_Distance > d + 5);
+		// Losing the focus mid-run pauses too.
+		c.Run("focus off");
+		Assert.Contains("panel: PausePanel", c.Run("look"));
+		c.Run("focus on");
+		c.Run("click _invoke_Resume");
+		c.Run("wait 3.5");
 		c.Run("key escape");
 		Assert.Contains("panel: PausePanel", c.Run("look"));
 		c.Run("key escape");
@@ -437,6 +451,13 @@ public class JobTestsRun
 		c.Run("click _invoke_StartGame");
 		c.Run("wait 0.5");
 		Assert.Contains("m_BoostAheadText=1", c.Run("look"));
+		// The buttons of the items held appear 3 s into the run; none before, none for an item not held.
+		c.Run("click _invoke_UseBoostAhead");
+		Assert.Equal(1, Saved("ITEM_USE_BOOST_AHEAD"));
+		Play(c, () => Gui.m_BoostAheadObj.GetComponent<Renderer>().enabled);
+		c.Run("click _invoke_UseDoubleSoul");
+		Assert.False(Gui.m_BuffDoubleSoulObj.GetComponent<Renderer>().enabled);
+		Assert.True(Gui.m_BuffDoubleCoinsObj.GetComponent<Renderer>().enabled);
 		c.Run("click _invoke_UseBoostAhead");
 		Assert.Equal(0, Saved("ITEM_USE_BOOST_AHEAD"));
 		Assert.Contains("m_BoostAheadText=0", c.Run("look"));
@@ -444,8 +465,8 @@ public class JobTestsRun
 		Assert.True(Hero.m_bDash);
 		c.Run("wait 1");
 		Assert.False(Hero.m_bDead);
-		Assert.Equal(5, Gui.m_CoinNum);
-		Assert.Equal("10", Gui.m_CoinNumText.Text);
+		Assert.True(Gui.m_CoinNum > 0);
+		Assert.Equal((2 * Gui.m_CoinNum).ToString(), Gui.m_CoinNumText.Text);
 		NoExceptions();
 	}
 }

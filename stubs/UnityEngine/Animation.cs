@@ -1,5 +1,6 @@
-// Stands in for Unity's legacy Animation (named states with time, speed and wrap mode, clip
-// events sent as messages) and a plain Animator that stays in its idle state.
+// Stands in for Unity's legacy Animation (the states of the clips added, with time, speed and wrap
+// mode, clip events sent as messages, curves of enabled flags) and a plain Animator that goes from its
+// default state to the state a set bool leads to and back (its controller's transitions).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -21,7 +22,33 @@ namespace UnityEngine
 		public float length = 1f;
 		public WrapMode wrapMode;
 		internal List<AnimationEvent> m_Events = new List<AnimationEvent>();
+		internal List<(string path, System.Type type, AnimationCurve curve)> m_Curves = new List<(string, System.Type, AnimationCurve)>();
 		public void AddEvent(AnimationEvent e) { m_Events.Add(e); m_Events.Sort((a, b) => a.time.CompareTo(b.time)); }
+		// Only the enabled flag ("m_Enabled") of a Renderer, Collider or Behaviour is animated here.
+		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
+		{
+			if (propertyName != "m_Enabled") throw new System.NotSupportedException(propertyName);
+			m_Curves.Add((relativePath, type, curve));
+		}
+	}
+
+	public struct Keyframe
+	{
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	// A flag's curve is stepped, as the editor keys a bool: each key holds until the next.
+	public sealed class AnimationCurve
+	{
+		public Keyframe[] keys;
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		internal bool On(float t)
+		{
+			float v = keys.Length > 0 ? keys[0].value : 0;
+			foreach (Keyframe k in keys) if (k.time <= t) v = k.value;
+			return v != 0;
+		}
 	}
 
 	public sealed class AnimationState
@@ -47,20 +74,12 @@ namespace UnityEngine
 
 		public AnimationState this[string name]
 		{
-			get
-			{
-				AnimationState s = m_States.Find(x => x.name == name);
-				if (s == null)
-				{
-					s = new AnimationState { name = name, wrapMode = wrapMode };
-					m_States.Add(s);
-				}
-				return s;
-			}
+			get { return m_States.Find(x => x.name == name); }
 		}
 		public void AddClip(AnimationClip c, string newName)
 		{
 			AnimationState s = this[newName];
+			if (s == null) m_States.Add(s = new AnimationState { name = newName, wrapMode = wrapMode });
 			s.clip = c;
 			if (c.wrapMode != WrapMode.Default) s.wrapMode = c.wrapMode;
 		}
@@ -75,15 +94,21 @@ namespace UnityEngine
 			if (clip != null) { if (GetClip(clip.name) == null) AddClip(clip, clip.name); return Play(clip.name); }
 			return m_States.Count > 0 && Play(m_States[0].name);
 		}
-		public bool Play(string name) { Start(name, true); return true; }
+		public bool Play(string name) { return Start(name, true); }
 		public void CrossFade(string name) { Start(name, false); }
-		void Start(string name, bool rewind)
+		bool Start(string name, bool rewind)
 		{
 			AnimationState s = this[name];
+			if (s == null)
+			{
+				Debug.LogError("The animation state " + name + " could not be played because it couldn't be found!");
+				return false;
+			}
 			foreach (AnimationState o in m_States) if (o != s) Halt(o);
 			if (rewind || !s.enabled) { s.time = 0; s.m_Fresh = true; }
 			s.enabled = true;
 			s.m_PlayId++;
+			return true;
 		}
 		static void Halt(AnimationState s)
 		{
@@ -128,8 +153,24 @@ namespace UnityEngine
 				}
 				if (s.m_PlayId != id || !s.enabled) continue;
 				s.m_Fresh = false;
+				if (s.clip != null) Sample(s.clip, loop && len > 0 ? next % len : Mathf.Min(next, len));
 				if (wm == WrapMode.Once && next >= len) Halt(s);
 				else s.time = next;
+			}
+		}
+
+		// Sets the flags that the clip's curves animate to their values at time t.
+		void Sample(AnimationClip c, float t)
+		{
+			foreach ((string path, System.Type type, AnimationCurve curve) b in c.m_Curves)
+			{
+				Transform tr = m_GO.m_Tr;
+				foreach (string n in b.path.Split('/'))
+					if (n != "" && tr != null) tr = tr.m_Children.Find(x => x.m_GO.name == n);
+				Component target = tr != null ? tr.m_GO.GetComponent(b.type) : null;
+				if (target is Renderer r) r.enabled = b.curve.On(t);
+				else if (target is Collider col) col.enabled = b.curve.On(t);
+				else if (target is Behaviour be) be.enabled = b.curve.On(t);
 			}
 		}
 	}
@@ -140,17 +181,40 @@ namespace UnityEngine
 		public float normalizedTime;
 	}
 
+	// The controller asset's part the scene gives: for a bool, the state it leads to from the default
+	// state "Idle" (a clip: its name and length).
+	public sealed class RuntimeAnimatorController : Object
+	{
+		internal List<KeyValuePair<string, AnimationClip>> m_Transitions = new List<KeyValuePair<string, AnimationClip>>();
+		public void AddTransition(string boolName, AnimationClip state) { m_Transitions.Add(new KeyValuePair<string, AnimationClip>(boolName, state)); }
+	}
+
+	// One layer: from the default state a set bool leads to its state, which plays once through and
+	// goes back. Enabling the object starts again from the default state with the bools cleared.
 	public sealed class Animator : Behaviour
 	{
+		public RuntimeAnimatorController runtimeAnimatorController;
 		Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
-		double m_Since;
+		AnimationClip m_State;
+		float m_Time;
 		public void SetBool(string name, bool value) { m_Bools[name] = value; }
-		// No state machine here: the layer stays in its one-second idle loop.
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo { nameHash = StringToHash("Base Layer.Idle"), normalizedTime = (float)(Engine.s_Time - m_Since) };
+			return new AnimatorStateInfo { nameHash = StringToHash("Base Layer." + (m_State != null ? m_State.name : "Idle")), normalizedTime = m_Time / (m_State != null ? m_State.length : 1f) };
 		}
-		internal override void EngineAwake() { m_Since = Engine.s_Time; }
+		internal override void EngineAwake() { m_State = null; m_Time = 0; m_Bools.Clear(); }
+		internal void Advance(float dt)
+		{
+			bool done = m_State != null && m_Time >= m_State.length;
+			m_Time += dt;
+			if (done) { m_State = null; m_Time = 0; }
+			if (m_State != null || runtimeAnimatorController == null) return;
+			foreach (KeyValuePair<string, AnimationClip> t in runtimeAnimatorController.m_Transitions)
+			{
+				bool on;
+				if (m_Bools.TryGetValue(t.Key, out on) && on) { m_State = t.Value; m_Time = 0; return; }
+			}
+		}
 		public static int StringToHash(string name)
 		{
 			uint h = 2166136261;

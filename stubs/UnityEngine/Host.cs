@@ -27,6 +27,12 @@ namespace UnityEngine
 		public static void SetMouse(bool down, Vector3 position) { Input.s_Mouse = down; Input.s_MousePos = position; }
 		public static void PressKey(KeyCode key) { Input.s_PendingKeys.Add(key); }
 		public static void ClickGui(string label) { s_GuiClicks.Add(label); }
+		// The player loses or regains the focus: the behaviours of every active object hear of it.
+		public static void SetFocus(bool focus)
+		{
+			foreach (GameObject g in Engine.s_Objects.ToArray())
+				if (!g.m_Dead && g.m_WasActive) { Engine.Send(g, "OnApplicationFocus", focus); Engine.Send(g, "OnApplicationPause", !focus); }
+		}
 
 		public static void LoadScene(string name)
 		{
@@ -324,6 +330,7 @@ namespace UnityEngine
 
 			foreach (Component c in s_All.ToArray())
 				if (c is Animation a && !a.m_Dead && a.m_Enabled && a.m_GO.m_WasActive) a.Advance(dt);
+				else if (c is Animator an && !an.m_Dead && an.m_Enabled && an.m_GO.m_WasActive) an.Advance(dt);
 			Each(P_LateUpdate);
 			foreach (Component c in s_All.ToArray())
 			{
