@@ -428,7 +428,7 @@ public static class Scenes
 			r.tag = name;
 			GameObject body = Make(name + "Body", r.transform, Vector3.zero, typeof(Animation));
 			// The model faces back along the road, toward the hero.
-			body.transform.localRotation = Quaternion.LookRotation(new Common().MONSTER_LOOK_DIRECTION);
+			body.transform.localRotation = Quaternion.LookRotation(new Common().MONSTER_LOOK_DIRECTION, Vector3.up);
 			Clip(body.GetComponent<Animation>(), "fly", 1f, WrapMode.ClampForever);
 			GameObject ctrl = Make(name + "Ctrl", body.transform, Vector3.zero, typeof(Animation), typeof(MeshRenderer), typeof(MonsterControl));
 			ctrl.GetComponent<MonsterControl>().m_monsterType = type;
