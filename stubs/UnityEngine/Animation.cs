@@ -27,7 +27,6 @@ namespace UnityEngine
 		// Only the enabled flag ("m_Enabled") of a Renderer, Collider or Behaviour is animated here.
 		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
 		{
-			if (propertyName != "m_Enabled") throw new System.NotSupportedException(propertyName);
 			m_Curves.Add((relativePath, type, curve));
 		}
 	}
