@@ -175,6 +175,11 @@ public class JobTestsMenu
 		// A magnet picked up in a run takes the upgraded level.
 		Assert.Equal(2, new Item_Magnet(Item_Type.Item_Magnet).m_Level);
 		Assert.Contains("NotEnoughCoinsTip", Tips(c));
+
+		// The badge leaves out the second hero's fourth item at its top level: with 15000 coins it counts the
+		// first hero's five items, the second's other four and the third hero's unlock.
+		Begin("TOTAL_MONEY", 15000, "ROLE2", 1, "ITEM_GIRL_SlotMachine", 5);
+		Assert.Equal("10", Text("m_ItemCanBuyText"));
 		NoExceptions();
 	}
 

@@ -245,10 +245,15 @@ public class JobTestsRun
 		Assert.Equal("5", Gui.m_CoinNumText.Text);
 		// The side lines of this road lie out of reach of a hero running in the middle, unless pulled.
 		RoleLogic.m_pIns.AddItem(Item_Type.Item_Magnet);
+		float first = Time.time;
 		Assert.True(RoleLogic.m_pIns.m_CurrentLaserEffect.GetComponent<Renderer>().enabled);
 		Play(c, () => Gui.m_Distance >= 70);
 		Assert.Equal("15", Gui.m_CoinNumText.Text);
 		Assert.InRange(LocalX(), -0.01f, 0.01f);
+		// A second magnet picked up before the first runs out still pulls after the first has ended.
+		RoleLogic.m_pIns.AddItem(Item_Type.Item_Magnet);
+		Play(c, () => Time.time > first + Common.ItemMagnetTime(1) + 0.5f);
+		Assert.True(RoleLogic.m_pIns.BeSorbCoin());
 		NoExceptions();
 	}
 
@@ -395,6 +400,14 @@ public class JobTestsRun
 		c.Run("wait 3.5");
 		Assert.Contains("hp=1 state=Running", c.Run("look"));
 		Assert.True(Gui.m_Bloods[0].GetComponent<Renderer>().enabled);
+
+		// Without the coins for it the revive is refused: he stays dead and no coins are taken.
+		c = StartRun("TOTAL_MONEY", 300);
+		c.Run("wait 4");
+		c.Run("click ReviveTipYesBtn");
+		Assert.Contains("NotEnoughCoinsTipWithoutBuy", c.Run("look"));
+		Assert.True(Hero.m_bDead);
+		Assert.Equal(300, Saved("TOTAL_MONEY"));
 		NoExceptions();
 	}
 

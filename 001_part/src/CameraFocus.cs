@@ -130,13 +130,14 @@ public class CameraFocus : MonoBehaviour {
 		else if(m_State == CameraState.SHAKE_FOLLOW)
 		{
 			Follow();
+			m_StartShakePos = transform.position;
 			Shake(CameraState.FOLLOW);
 		}
 	}
 	public void StartShake()
 	{
-		// In SHAKE_FOLLOW, Follow moves the camera each frame, but StopShake still jumps back to
-		// this saved position.
+		// In SHAKE_FOLLOW the saved position is renewed after each Follow, so StopShake returns to
+		// where the camera follows now.
 		m_StartShakePos = transform.position;
 		m_State = CameraState.SHAKE;
 		m_ShakeTimer = 0.4f;

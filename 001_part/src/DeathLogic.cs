@@ -88,6 +88,8 @@ public class DeathLogic : MonoBehaviour
 		
 		m_CurrentExistTime = 0.0f;
 		m_AppearStatus = DEATH_APPEAR_STATUS.FAR_AWAY;
+		m_ObjProgress = 1.0f;
+		m_CurrentProgress = 1.0f;
 		GameUIController.m_pIns.SetHurtingProgress (1.0f);
 		m_HuntingTimeCounter = 0.0f;
 	}
@@ -611,7 +613,7 @@ public class DeathLogic : MonoBehaviour
 					
 						newCoin = (GameObject)SceneManager.m_pIns.GetGameObj("CoinRed");
 						newCoin.SetActive(true);;
-					newCoin.transform.position = transform.position + transform.right * -3.0f + transform.forward * 1.0f;
+					newCoin.transform.position = transform.position + transform.forward * 1.0f;
 					newCoin.transform.rotation = Quaternion.identity;
 
 					newCoin.SendMessage("SetState", CoinState.Coin_Sorb);

@@ -629,7 +629,7 @@ public class GameUIController : MonoBehaviour
                     // to key index 8.
                     int itemIndex = (role - 1) * 5 + item;
                     int itemLevel = DataEncry.PrefsIntGet(Common.ITEM_KEY_NAME[itemIndex], Common.ProfileZero);
-                    if (item != (role - 1) * 5 + 3)
+                    if (item != (int)Item_Type.Item_Spin)
                     {
                         if (itemLevel == 10)
                             continue;
@@ -640,7 +640,7 @@ public class GameUIController : MonoBehaviour
                     }
                     // Prices are looked up at the current level, which is the price of the next
                     // upgrade.
-                    PriceTypePair itemPrice = Common.GetItem((Item_Type)itemIndex, itemLevel);
+                    PriceTypePair itemPrice = Common.GetItem((Item_Type)item, itemLevel);
                     int price = itemPrice.CurrencyValue;
                     CURRENCY_TYPE currency = itemPrice.CurrencyType;
                     if (currency == CURRENCY_TYPE.GEM)
@@ -2670,13 +2670,18 @@ public class GameUIController : MonoBehaviour
     public void _invoke_Resurrect_Yes()
     {
         // With billing and no gold revives, the revive is bought through billing. Otherwise the
-        // current gold price is deducted directly.
+        // current gold price is deducted, or refused with the shortfall tip.
         if (m_ActiveBilling && !m_ReliveWithGold)
         {
             IAP_Purchase(3, -1);
         }
         else
         {
+            if (TotalMoney < GetResurrectPrice())
+            {
+                NotEnoughCoinsTip.SetActive(true);
+                return;
+            }
             TotalMoney -= GetResurrectPrice();
             UpdateMoneyDisplay();
             // The counter is raised after charging, so the next revive this run costs one step
@@ -3350,8 +3355,8 @@ public class GameUIController : MonoBehaviour
     {
         _invoke_CloseIAPPurchaseTips();
         TipsForCheckBilling.SetActive(false);
-        // Failure of index 5 ends the run as a declined revive.
-        if (PurchaseIndex == 5)
+        // Failure of index 3, the revive, ends the run as a declined revive.
+        if (PurchaseIndex == 3)
         {
             _invoke_Resurrect_No();
         }

@@ -38,6 +38,9 @@ public class Item
 
 public class Item_Magnet : Item
 {
+	// The magnet picked up last; an earlier one running out leaves the pull on for it.
+	static Item_Magnet m_Latest;
+	
 	public Item_Magnet (Item_Type type):base(type)
 	{
 		Init ();
@@ -53,6 +56,7 @@ public class Item_Magnet : Item
 	
 	public override void BeginItem ()
 	{
+		m_Latest = this;
 		RoleLogic.m_pIns.SetEnableSorbCoin(true);
 	}
 	
@@ -60,7 +64,8 @@ public class Item_Magnet : Item
 	{
 		m_timer = 0f;	
 		m_bEnd = true;
-		RoleLogic.m_pIns.SetEnableSorbCoin(false);
+		if(m_Latest == this)
+			RoleLogic.m_pIns.SetEnableSorbCoin(false);
 	}
 	
 	public override void Update ()

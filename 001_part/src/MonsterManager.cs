@@ -185,8 +185,7 @@ public class MonsterManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns the nearest monster still ahead on the current road, or null; dead monsters are not
-	/// excluded.
+	/// Returns the nearest living monster still ahead on the current road, or null.
 	/// </summary>
 	public GameObject getNextMonster() {
 		float minDistance = Mathf.Infinity;
@@ -198,7 +197,7 @@ public class MonsterManager : MonoBehaviour {
 			}
 			for(int i=0;i<lst.Value.Count;i++) {
 				MonsterControl mon = lst.Value[i].GetComponentInChildren(typeof(MonsterControl)) as MonsterControl;
-				if(null == mon) {
+				if(null == mon || !mon.CanbeAttack()) {
 					continue;
 				}
 				float dis = mon.RoleDistance();
@@ -226,7 +225,6 @@ public class MonsterManager : MonoBehaviour {
 		if(null == mCtrl) {
 			return;
 		}
-		// Dead monsters are skipped so the nearest dead one blocks hitting anything behind it.
 		if(!mCtrl.CanbeAttack()) {
 			return;
 		}
