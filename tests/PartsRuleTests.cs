@@ -30,10 +30,11 @@ public class PartsRuleTests
 			g.AddComponent<AudioSource>();
 		SoundController sc = g.AddComponent<SoundController>();
 		sc.m_SoundArray = new[] { Clip("A"), Clip("B"), Clip("C"), Clip("D") };
+		// Played from another script's Start, before this one's Start has run.
+		sc.PlaySoundByName("A");
 		Host.Frame();
 		AudioSource[] s = g.GetComponents<AudioSource>();
 
-		sc.PlaySoundByName("A");
 		sc.PlaySoundByName("A");
 		Assert.Equal(new[] { "A", "-", "-" }, Playing(s));
 		sc.PlaySoundByName("nothing");
@@ -96,6 +97,20 @@ public class PartsRuleTests
 		mc.PlayMusicByIndex(1);
 		Assert.True(mc.m_audioSource[0].isPlaying && !mc.m_audioSource[0].loop);
 		Assert.False(mc.m_audioSource[1].isPlaying);
+		// Music turned off and on again plays on, not from the start: the 1 s clip ends on time.
+		Host.Wait(0.6f);
+		am.UpdateMusicVolume(0f);
+		am.UpdateMusicVolume(1f);
+		Host.Wait(0.6f);
+		Assert.False(mc.m_audioSource[0].isPlaying);
+		// Paused music stays paused when turned on, and plays again when the pause ends.
+		mc.PlayMusicByIndex(1);
+		am.SetPause(false);
+		am.UpdateMusicVolume(0f);
+		am.UpdateMusicVolume(1f);
+		Assert.False(mc.m_audioSource[0].isPlaying);
+		am.SetPause(true);
+		Assert.True(mc.m_audioSource[0].isPlaying);
 		// Without an AudioManager nothing plays.
 		Object.Destroy(am.gameObject);
 		Host.Frame();

@@ -37,8 +37,8 @@ public class AudioManager : MonoBehaviour
             return;
         }
         m_MusicSource.volume = m_MusicVolume;
-        // Raising the volume above 0.1 restarts playback from the start of the clip.
-        if (volume > 0.1f)
+        // Raising the volume above 0.1 starts music that is stopped, unless it is paused.
+        if (volume > 0.1f && m_bEnablePlay && !m_MusicSource.isPlaying)
         {
             m_MusicSource.Play();
         }

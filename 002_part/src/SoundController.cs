@@ -16,14 +16,14 @@ public class SoundController : MonoBehaviour
 	// Use this for initialization
 	void Start () 
     {
-        // The pool is every AudioSource on this object, fetched in Start; calls before Start find
-        // it null.
-        m_SoundSources = gameObject.GetComponents<AudioSource>();
 	}
 
     void Awake()
     {
         m_pIns = this;
+        // The pool is every AudioSource on this object, fetched in Awake so that other scripts'
+        // Start can already play.
+        m_SoundSources = gameObject.GetComponents<AudioSource>();
     }
 
     // Update is called once per frame
