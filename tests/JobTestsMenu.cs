@@ -3,7 +3,6 @@
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -87,14 +86,12 @@ public class JobTestsMenu
 		Assert.DoesNotContain(Host.LogLines, l => l.StartsWith("[error]") && l.Contains("Exception"));
 	}
 
-	// Runs frames until the condition holds (the wall clock also runs, for answers from the network).
+	// Runs frames until the condition holds, one "wait" a frame: while the redeem dialog waits on the server a
+	// frame takes its 1/30 s of the clock, so the answer comes within the game's time limit as on a device.
 	static bool WaitFor(Commands c, System.Func<bool> done, float seconds)
 	{
 		for (int i = 0; i < seconds * 30 && !done(); i++)
-		{
-			c.Run("frames 1");
-			Thread.Sleep(1);
-		}
+			c.Run("wait 0.03");
 		return done();
 	}
 
