@@ -1338,8 +1338,7 @@ public class GameUIController : MonoBehaviour
     {
         RoleLogic.m_pIns.SetFeverValue(0);
         int dashLevel = DataEncry.PrefsIntGet(Common.ItemKey(Item_Type.Item_Dash), Common.ProfileOne);
-        float dashTime = Common.ItemDashTime(dashLevel);
-        SpeedManager.m_pIns.StartDash(dashTime);
+        SpeedManager.m_pIns.StartDash(Common.ItemDashTime(dashLevel));
     }
 
     /// <summary>
@@ -1522,8 +1521,7 @@ public class GameUIController : MonoBehaviour
     /// </summary>
     private int GetResurrectPrice()
     {
-        int price = (int)(Common.RESURRECT_PRICE_BASE * Mathf.Pow(Common.RESURRECT_PRICE_EX, m_CurrentResurrectTime));
-        return price;
+        return (int)(Common.RESURRECT_PRICE_BASE * Mathf.Pow(Common.RESURRECT_PRICE_EX, m_CurrentResurrectTime));
     }
 
     public void ShowResurrectTip()
@@ -1712,8 +1710,7 @@ public class GameUIController : MonoBehaviour
             m_CoinNumText.Text = string.Empty + m_CoinNum;
         }
         m_JewelNumText.Text = string.Empty + m_JewelNum;
-        int distance = (int)m_Distance;
-        ProcDistanceTip(distance);
+        ProcDistanceTip((int)m_Distance);
     }
 
     /// <summary>
