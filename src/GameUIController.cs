@@ -631,10 +631,10 @@ public class GameUIController : MonoBehaviour
                     int itemLevel = DataEncry.PrefsIntGet(Common.ITEM_KEY_NAME[itemIndex], Common.ProfileZero);
                     if (item != (int)Item_Type.Item_Spin)
                     {
-                        if (itemLevel == 10)
+                        if (itemLevel == Common.ITEM_MAXLEVEL)
                             continue;
                     }
-                    else if (itemLevel == 5)
+                    else if (itemLevel == Common.ITEM_SLOTMACHINE_MAX)
                     {
                         continue;
                     }
