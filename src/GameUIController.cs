@@ -578,9 +578,9 @@ public class GameUIController : MonoBehaviour
     /// Zero hides both badge circles and clears their text. Any other count is shown on the main
     /// and finish badges.
     /// </summary>
-    private void ShowItemCanBuy(int num)
+    private void ShowItemCanBuy(int count)
     {
-        if (num == 0)
+        if (count == 0)
         {
             m_ItemCanBuyCircle.GetComponent<Renderer>().enabled = false;
             m_ItemCanBuyText.Text = string.Empty;
@@ -590,9 +590,9 @@ public class GameUIController : MonoBehaviour
         else
         {
             m_ItemCanBuyCircle.GetComponent<Renderer>().enabled = true;
-            m_ItemCanBuyText.Text = string.Empty + num;
+            m_ItemCanBuyText.Text = string.Empty + count;
             m_FinishItemCanBuyCircle.GetComponent<Renderer>().enabled = true;
-            m_FinishItemCanBuyText.Text = string.Empty + num;
+            m_FinishItemCanBuyText.Text = string.Empty + count;
         }
     }
 
@@ -1112,25 +1112,25 @@ public class GameUIController : MonoBehaviour
         }
     }
 
-    public void UpdateHPDisplay(int num)
+    public void UpdateHPDisplay(int hp)
     {
         for (int i = 0; i < m_Bloods.Length; i++)
         {
-            // Shows the first num blood icons. A num of 0 or less hides all of them, and a num
+            // Shows the first hp blood icons. An hp of 0 or less hides all of them, and an hp
             // above the array length shows all.
-            m_Bloods[i].GetComponent<Renderer>().enabled = i < num;
+            m_Bloods[i].GetComponent<Renderer>().enabled = i < hp;
         }
     }
 
-    public void UpdateHPShopDisplay(int num)
+    public void UpdateHPShopDisplay(int hp)
     {
     }
 
-    public void UpdateAttackDisplay(int num)
+    public void UpdateAttackDisplay(int attack)
     {
     }
 
-    public void UpdateSoulDisplay(int num)
+    public void UpdateSoulDisplay(int soul)
     {
     }
 
