@@ -3568,7 +3568,7 @@ public class GameUIController : MonoBehaviour
         int music = DataEncry.PrefsIntGet("SETTING_MUSIC", Common.ProfileTrue);
         AudioManager.m_pIns.UpdateMusicVolume(music);
         // The radio button matching the stored setting is put in state 0, the other in state 1.
-        if (music == 1)
+        if (music == Common.ProfileTrue)
         {
             m_MusicOn.SetState(0);
             m_MusicOff.SetState(1);
@@ -3580,7 +3580,7 @@ public class GameUIController : MonoBehaviour
         }
         int sound = DataEncry.PrefsIntGet("SETTING_SOUND", Common.ProfileTrue);
         AudioManager.m_pIns.UpdateSoundVolume(sound);
-        if (sound == 1)
+        if (sound == Common.ProfileTrue)
         {
             m_SoundOn.SetState(0);
             m_SoundOff.SetState(1);
@@ -3592,7 +3592,7 @@ public class GameUIController : MonoBehaviour
         }
         // A stored value of 1 enables the tutorial and starts a game at once.
         int tutorial = DataEncry.PrefsIntGet("SETTING_TUTORIAL", Common.ProfileTrue);
-        if (tutorial == 1)
+        if (tutorial == Common.ProfileTrue)
         {
             m_TutorialOn.SetState(0);
             m_TutorialOff.SetState(1);
@@ -3620,32 +3620,32 @@ public class GameUIController : MonoBehaviour
     public void _invoke_EnableMusic()
     {
         print("_invoke_EnableMusic: ");
-        DataEncry.PrefsIntSet("SETTING_MUSIC", 1);
+        DataEncry.PrefsIntSet("SETTING_MUSIC", Common.ProfileTrue);
         AudioManager.m_pIns.UpdateMusicVolume(1f);
     }
 
     public void _invoke_DisableMusic()
     {
         print("_invoke_DisableMusic: ");
-        DataEncry.PrefsIntSet("SETTING_MUSIC", 0);
+        DataEncry.PrefsIntSet("SETTING_MUSIC", Common.ProfileFalse);
         AudioManager.m_pIns.UpdateMusicVolume(0f);
     }
 
     public void _invoke_EnableSound()
     {
-        DataEncry.PrefsIntSet("SETTING_SOUND", 1);
+        DataEncry.PrefsIntSet("SETTING_SOUND", Common.ProfileTrue);
         AudioManager.m_pIns.UpdateSoundVolume(1f);
     }
 
     public void _invoke_DisableSound()
     {
-        DataEncry.PrefsIntSet("SETTING_SOUND", 0);
+        DataEncry.PrefsIntSet("SETTING_SOUND", Common.ProfileFalse);
         AudioManager.m_pIns.UpdateSoundVolume(0f);
     }
 
     public void _invoke_EnableTutorial()
     {
-        DataEncry.PrefsIntSet("SETTING_TUTORIAL", 1);
+        DataEncry.PrefsIntSet("SETTING_TUTORIAL", Common.ProfileTrue);
         TutorialManager.m_pIns.m_Enable = true;
         m_TutorialOn.SetState(0);
         m_TutorialOff.SetState(1);
@@ -3653,7 +3653,7 @@ public class GameUIController : MonoBehaviour
 
     public void _invoke_DisableTutorial()
     {
-        DataEncry.PrefsIntSet("SETTING_TUTORIAL", 0);
+        DataEncry.PrefsIntSet("SETTING_TUTORIAL", Common.ProfileFalse);
         TutorialManager.m_pIns.m_Enable = false;
         m_TutorialOn.SetState(1);
         m_TutorialOff.SetState(0);
