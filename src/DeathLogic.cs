@@ -539,7 +539,7 @@ public class DeathLogic : MonoBehaviour
 				int dropType = Random.Range(0,3);
 				if(dropType == 0)
 				{
-					GameObject newTreasure = (GameObject)SceneManager.m_pIns.GetGameObj("ItemSpin");
+					GameObject newTreasure = SceneManager.m_pIns.GetGameObj("ItemSpin");
 					if (newTreasure != null)
 					{
 						newTreasure.SetActive(true);;
@@ -550,7 +550,7 @@ public class DeathLogic : MonoBehaviour
 				else
 				if(dropType == 1)
 				{
-					GameObject newCoin = (GameObject)SceneManager.m_pIns.GetGameObj("CoinGreen");
+					GameObject newCoin = SceneManager.m_pIns.GetGameObj("CoinGreen");
 					newCoin.SetActive(true);;
 					// Coins form a cross 3 units up, down, right and left, plus one at the centre,
 					// all 1 unit forward.
@@ -558,26 +558,26 @@ public class DeathLogic : MonoBehaviour
 					newCoin.transform.rotation = Quaternion.identity;
 					
 					newCoin.SendMessage("SetState", CoinState.Coin_Sorb);
-					newCoin = (GameObject)SceneManager.m_pIns.GetGameObj("CoinGreen");
+					newCoin = SceneManager.m_pIns.GetGameObj("CoinGreen");
 					newCoin.SetActive(true);;
 					newCoin.transform.position = transform.position + transform.up * -3.0f + transform.forward * 1.0f;
 					newCoin.transform.rotation = Quaternion.identity;
 					
 					newCoin.SendMessage("SetState", CoinState.Coin_Sorb);
-					newCoin = (GameObject)SceneManager.m_pIns.GetGameObj("CoinGreen");
+					newCoin = SceneManager.m_pIns.GetGameObj("CoinGreen");
 					newCoin.SetActive(true);;
 					newCoin.transform.position = transform.position + transform.right * 3.0f + transform.forward * 1.0f;
 					newCoin.transform.rotation = Quaternion.identity;
 					
 					newCoin.SendMessage("SetState", CoinState.Coin_Sorb);
-					newCoin = (GameObject)SceneManager.m_pIns.GetGameObj("CoinGreen");
+					newCoin = SceneManager.m_pIns.GetGameObj("CoinGreen");
 					newCoin.SetActive(true);;
 					newCoin.transform.position = transform.position + transform.right * -3.0f + transform.forward * 1.0f;
 					newCoin.transform.rotation = Quaternion.identity;
 					
 					newCoin.SendMessage("SetState", CoinState.Coin_Sorb);
 					
-					newCoin = (GameObject)SceneManager.m_pIns.GetGameObj("CoinGreen");
+					newCoin = SceneManager.m_pIns.GetGameObj("CoinGreen");
 					newCoin.SetActive(true);;
 					newCoin.transform.position = transform.position + transform.forward * 1.0f;
 					newCoin.transform.rotation = Quaternion.identity;
@@ -586,32 +586,32 @@ public class DeathLogic : MonoBehaviour
 				}
 				else
 				{
-					GameObject newCoin = (GameObject)SceneManager.m_pIns.GetGameObj("CoinBlue");
+					GameObject newCoin = SceneManager.m_pIns.GetGameObj("CoinBlue");
 					newCoin.SetActive(true);;
 					newCoin.transform.position = transform.position + transform.up * 3.0f + transform.forward * 1.0f;
 					newCoin.transform.rotation = Quaternion.identity;
 					
 					newCoin.SendMessage("SetState", CoinState.Coin_Sorb);
-					newCoin = (GameObject)SceneManager.m_pIns.GetGameObj("CoinBlue");
+					newCoin = SceneManager.m_pIns.GetGameObj("CoinBlue");
 					newCoin.SetActive(true);;
 					newCoin.transform.position = transform.position + transform.up * -3.0f + transform.forward * 1.0f;
 					newCoin.transform.rotation = Quaternion.identity;
 					
 					newCoin.SendMessage("SetState", CoinState.Coin_Sorb);
-					newCoin = (GameObject)SceneManager.m_pIns.GetGameObj("CoinBlue");
+					newCoin = SceneManager.m_pIns.GetGameObj("CoinBlue");
 					newCoin.SetActive(true);;
 					newCoin.transform.position = transform.position + transform.right * 3.0f + transform.forward * 1.0f;
 					newCoin.transform.rotation = Quaternion.identity;
 					
 					newCoin.SendMessage("SetState", CoinState.Coin_Sorb);
-					newCoin = (GameObject)SceneManager.m_pIns.GetGameObj("CoinBlue");
+					newCoin = SceneManager.m_pIns.GetGameObj("CoinBlue");
 					newCoin.SetActive(true);;
 					newCoin.transform.position = transform.position + transform.right * -3.0f + transform.forward * 1.0f;
 					newCoin.transform.rotation = Quaternion.identity;
 					
 					newCoin.SendMessage("SetState", CoinState.Coin_Sorb);
 					
-						newCoin = (GameObject)SceneManager.m_pIns.GetGameObj("CoinRed");
+						newCoin = SceneManager.m_pIns.GetGameObj("CoinRed");
 						newCoin.SetActive(true);;
 					newCoin.transform.position = transform.position + transform.forward * 1.0f;
 					newCoin.transform.rotation = Quaternion.identity;
@@ -622,7 +622,7 @@ public class DeathLogic : MonoBehaviour
 			break;
 		case REWARD_TYPE.DeathReward:
 		{
-				GameObject newTreasure = (GameObject)SceneManager.m_pIns.GetGameObj("ItemTreasure");
+				GameObject newTreasure = SceneManager.m_pIns.GetGameObj("ItemTreasure");
 				newTreasure.SetActive(true);;
 				newTreasure.transform.position = transform.position;
 				newTreasure.transform.rotation = transform.rotation;
@@ -631,7 +631,7 @@ public class DeathLogic : MonoBehaviour
 		// Only reached by a value outside REWARD_TYPE. It still drops one green coin.
 		default:
 			Debug.LogWarning("DropRewards error: type:" + type);
-			GameObject newCoin2 = (GameObject)SceneManager.m_pIns.GetGameObj("CoinGreen");
+			GameObject newCoin2 = SceneManager.m_pIns.GetGameObj("CoinGreen");
 			newCoin2.SetActive(true);;
 			newCoin2.transform.position = transform.position;
 			newCoin2.transform.rotation = Quaternion.identity;
