@@ -197,7 +197,7 @@ public class PrefabInterface : MonoBehaviour {
 		// the current level. Example: at COIN_THREE, slot 0 gives coin 0, slots 1-2 give coin 1,
 		// and slots 3-4 give coin 2. A negative index gives a negative remainder and falls to the
 		// lowest tier of that level.
-		int temp=(int)index%5;
+		int temp=index%5;
 		CoinListLevel tLevel = getCoinListLevel();
 		if(tLevel==CoinListLevel.COIN_ONE){
 			return m_CoinArray[0];
