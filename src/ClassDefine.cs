@@ -197,28 +197,28 @@ public class PrefabInterface : MonoBehaviour {
 		// the current level. Example: at COIN_THREE, slot 0 gives coin 0, slots 1-2 give coin 1,
 		// and slots 3-4 give coin 2. A negative index gives a negative remainder and falls to the
 		// lowest tier of that level.
-		int temp=index%5;
+		int slot=index%5;
 		CoinListLevel tLevel = getCoinListLevel();
 		if(tLevel==CoinListLevel.COIN_ONE){
 			return m_CoinArray[0];
 		}
 		else if(tLevel==CoinListLevel.COIN_TWO){
-			if(temp>1) return m_CoinArray[1];
+			if(slot>1) return m_CoinArray[1];
 			return m_CoinArray[0];
 		}
 		else if(tLevel==CoinListLevel.COIN_THREE){
-			if(temp>2) return m_CoinArray[2];
-			if(temp>0) return m_CoinArray[1];
+			if(slot>2) return m_CoinArray[2];
+			if(slot>0) return m_CoinArray[1];
 			return m_CoinArray[0];
 		}
 		else if(tLevel==CoinListLevel.COIN_FOUR){
-			if(temp>2) return m_CoinArray[3];
-			if(temp>1) return m_CoinArray[2];
+			if(slot>2) return m_CoinArray[3];
+			if(slot>1) return m_CoinArray[2];
 			return m_CoinArray[1];
 		}
 		else if(tLevel==CoinListLevel.COIN_FIVE){
-			if(temp>2) return m_CoinArray[4];
-			if(temp>0) return m_CoinArray[3];
+			if(slot>2) return m_CoinArray[4];
+			if(slot>0) return m_CoinArray[3];
 			return m_CoinArray[2];
 		}
 		else{
