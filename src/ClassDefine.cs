@@ -309,19 +309,19 @@ public class PrefabInterface : MonoBehaviour {
 		// stuff slots 0..1, LOW to 2..3, and any other shape to 4..5, which matches the six stuff
 		// pools.
 		Common.Shuffle_INT.CreateShuffleBag("Random_RoadStuff",new int[]{0,1});
-		int Num=Common.Shuffle_INT.GetShuffle("Random_RoadStuff");
+		int random=Common.Shuffle_INT.GetShuffle("Random_RoadStuff");
 		
 		if(code == SectionShapeType.WALL)
 		{
-			return m_StuffList[Num];
+			return m_StuffList[random];
 		}
 		else if(code == SectionShapeType.LOW)
 		{
-			return m_StuffList[Num+2];
+			return m_StuffList[random+2];
 		}
 		else
 		{
-			return m_StuffList[Num+4];
+			return m_StuffList[random+4];
 		}
 	}
 	///////////ITEM////////////////
