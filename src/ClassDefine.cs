@@ -384,16 +384,16 @@ public class SceneManager : MonoBehaviour {
 	void CreateEmptyGameObj()
 	{
 		List<GameObject> list = new List<GameObject>();
-		GameObject temp=PrefabInterface.m_pIns.m_EmptyObj;
+		GameObject prefab=PrefabInterface.m_pIns.m_EmptyObj;
 		for (int i=0; i<m_MaxEmptyGameObjNum; i++) 
 		{
-			GameObject newObj=(GameObject)Instantiate(temp, Vector3.zero, Quaternion.identity);
+			GameObject newObj=(GameObject)Instantiate(prefab, Vector3.zero, Quaternion.identity);
 			newObj.transform.parent = m_Root.transform;
 			list.Add(newObj);
 			// deactivated
 			newObj.SetActive (false);
 		}
-		m_GameObjDic.Add (temp.tag, list);
+		m_GameObjDic.Add (prefab.tag, list);
 	}
 	
 	void CreateOrnament()
@@ -401,15 +401,15 @@ public class SceneManager : MonoBehaviour {
 		for(int i=0; i<m_MaxOrnamentNum.Length; i++)
 		{
 			List<GameObject> list = new List<GameObject>();
-			GameObject temp=PrefabInterface.m_pIns.m_OrnamentArray[i];
+			GameObject prefab=PrefabInterface.m_pIns.m_OrnamentArray[i];
 			for(int j=0; j<m_MaxOrnamentNum[i]; j++)
 			{
-				GameObject newObj = (GameObject)Instantiate(temp,m_InitPos,Quaternion.identity);
+				GameObject newObj = (GameObject)Instantiate(prefab,m_InitPos,Quaternion.identity);
 				newObj.transform.parent = m_Root.transform;
 				list.Add(newObj);
 				newObj.SetActive(false);
 			}
-			m_GameObjDic.Add(temp.tag,list);
+			m_GameObjDic.Add(prefab.tag,list);
 		}
 	}
 	
@@ -418,16 +418,16 @@ public class SceneManager : MonoBehaviour {
 		for(int i=0; i<m_MaxBlockNum.Length; i++)
 		{
 			List<GameObject> list = new List<GameObject>();
-			GameObject temp=PrefabInterface.m_pIns.m_BlockList[i];
+			GameObject prefab=PrefabInterface.m_pIns.m_BlockList[i];
 			for(int j=0; j<m_MaxBlockNum[i]; j++)
 			{
-				GameObject newObj = (GameObject)Instantiate(temp,m_InitPos,Quaternion.identity);
+				GameObject newObj = (GameObject)Instantiate(prefab,m_InitPos,Quaternion.identity);
 				newObj.layer = Common.ROAD_BLOCK_COLLIDER;
 				newObj.transform.parent = m_Root.transform;
 				list.Add(newObj);
 				newObj.SetActive(false);
 			}
-			m_GameObjDic.Add(temp.tag,list);
+			m_GameObjDic.Add(prefab.tag,list);
 		}
 	}
 	
@@ -436,15 +436,15 @@ public class SceneManager : MonoBehaviour {
 		for(int i=0; i<m_MaxStuffNum.Length; i++)
 		{
 			List<GameObject> list = new List<GameObject>();
-			GameObject temp=PrefabInterface.m_pIns.m_StuffList[i];
+			GameObject prefab=PrefabInterface.m_pIns.m_StuffList[i];
 			for(int j=0; j<m_MaxStuffNum[i]; j++)
 			{
-				GameObject newObj = (GameObject)Instantiate(temp,m_InitPos,Quaternion.identity);
+				GameObject newObj = (GameObject)Instantiate(prefab,m_InitPos,Quaternion.identity);
 				newObj.transform.parent = m_Root.transform;
 				list.Add(newObj);
 				newObj.SetActive(false);
 			}
-			m_GameObjDic.Add(temp.tag,list);
+			m_GameObjDic.Add(prefab.tag,list);
 		}
 	}
 	
@@ -453,15 +453,15 @@ public class SceneManager : MonoBehaviour {
 		for(int i=0; i<m_MaxItemNum.Length; i++)
 		{
 			List<GameObject> list = new List<GameObject>();
-			GameObject temp=PrefabInterface.m_pIns.m_Item[i];
+			GameObject prefab=PrefabInterface.m_pIns.m_Item[i];
 			for(int j=0; j<m_MaxItemNum[i]; j++)
 			{
-				GameObject newObj = (GameObject)Instantiate(temp,m_InitPos,Quaternion.identity);
+				GameObject newObj = (GameObject)Instantiate(prefab,m_InitPos,Quaternion.identity);
 				newObj.transform.parent = m_Root.transform;
 				list.Add(newObj);
 				newObj.SetActive(false);
 			}
-			m_GameObjDic.Add(temp.tag,list);
+			m_GameObjDic.Add(prefab.tag,list);
 		}
 	}
 	
@@ -470,17 +470,17 @@ public class SceneManager : MonoBehaviour {
 		for (int i = 0; i<m_MaxSectionNum.Length; i++) 
 		{
 			List<GameObject> list = new List<GameObject>();
-			GameObject temp=PrefabInterface.m_pIns.m_SectionPrefabArray[i];
+			GameObject prefab=PrefabInterface.m_pIns.m_SectionPrefabArray[i];
 			//all simulated road segment
 			for (int j=0; j<m_MaxSectionNum[i]; j++) 
 			{
-				GameObject newObj=(GameObject)Instantiate(temp, m_InitPos, Quaternion.identity);
+				GameObject newObj=(GameObject)Instantiate(prefab, m_InitPos, Quaternion.identity);
 				newObj.transform.parent = m_Root.transform;
 				list.Add(newObj);
 				// deactivated
 				newObj.SetActive (false);
 			}
-			m_GameObjDic.Add (temp.tag, list);
+			m_GameObjDic.Add (prefab.tag, list);
 		}
 	}
 	
@@ -490,17 +490,17 @@ public class SceneManager : MonoBehaviour {
 		{
 			List<GameObject> listCoin = new List<GameObject>();
 			
-			GameObject tempCoin = PrefabInterface.m_pIns.m_CoinArray[i];
+			GameObject coinPrefab = PrefabInterface.m_pIns.m_CoinArray[i];
 			for(int j=0; j<MaxCoinNum[i]; j++)
 			{
-				GameObject newCoin = (GameObject)Instantiate(tempCoin, m_InitPos, tempCoin.transform.localRotation);
+				GameObject newCoin = (GameObject)Instantiate(coinPrefab, m_InitPos, coinPrefab.transform.localRotation);
 				
 				newCoin.transform.parent = m_Root.transform;
 				listCoin.Add(newCoin);
 				
 				newCoin.SetActive (false);
 			}
-			m_GameObjDic.Add(tempCoin.tag, listCoin);
+			m_GameObjDic.Add(coinPrefab.tag, listCoin);
 		}
 	}
 	
