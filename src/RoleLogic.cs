@@ -334,9 +334,9 @@ public class RoleLogic : MonoBehaviour {
         GameUIController.m_pIns.UpdateFeverRatio(ratio);
     }
 
-    public void SetFeverValue(int num)
+    public void SetFeverValue(int fever)
     {
-        m_Fever = num;
+        m_Fever = fever;
     }
 
     public void BeAttack(DEATH_TYPE inDeathType)
