@@ -272,8 +272,8 @@ public class RoleLogic : MonoBehaviour {
         m_ID = m_TeachHeroID;
         // Tutorial hero uses fixed stats instead of the saved ones, and they are not written to
         // prefs.
-        m_HP = 3;
-        m_Attack = 3;
+        m_HP = Common.MAX_HP;
+        m_Attack = Common.MAX_ATTACK;
         m_Soul = 1;
         m_Fever = Common.MIN_FEVER;
         InitRoleModel();
