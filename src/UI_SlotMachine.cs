@@ -134,15 +134,15 @@ public class UI_SlotMachine : MonoBehaviour
         Common.Shuffle_INT.ForceShuffle("SlotMachine_Random_Result");
         SetState(MACHINE_STATE.SLOT_BEGINNING);
     }
-    public void SetSpinNum(int num)
+    public void SetSpinNum(int spins)
     {
-        m_SlotNum = num;
+        m_SlotNum = spins;
         m_SpriteText.Text = "" + m_SlotNum;
     }
 
-    public void AddSpinNum(int num)
+    public void AddSpinNum(int spins)
     {
-        m_SlotNum += num;
+        m_SlotNum += spins;
         m_SpriteText.Text = "" + m_SlotNum;
     }
 
