@@ -72,8 +72,8 @@ public class CameraFocus : MonoBehaviour {
 		}else{
 			transform.position += culMove;
 		}
-		Vector3 lookAtT = RoleLogic.m_pIns.m_CurrentRolePosTransform.position;
-		transform.LookAt(lookAtT);
+		Vector3 lookAtPos = RoleLogic.m_pIns.m_CurrentRolePosTransform.position;
+		transform.LookAt(lookAtPos);
 	}
 	void StartAnim_End_LookAt(){
 		
