@@ -184,9 +184,9 @@ public class MonsterControl : MonoBehaviour {
 			return Mathf.Infinity;
 		}
 		Transform local = SceneBuilder.m_pIns.m_CurrentRoad.m_Obj.transform;
-		Vector3 forawrd = local.InverseTransformPoint(RoleControl.m_pIns.transform.position);
+		Vector3 rolePos = local.InverseTransformPoint(RoleControl.m_pIns.transform.position);
 
-		return (local.InverseTransformPoint(gameObject.transform.position).z - forawrd.z);
+		return (local.InverseTransformPoint(gameObject.transform.position).z - rolePos.z);
 	}
 
 	public float DebugRoleDistance() 
@@ -196,11 +196,11 @@ public class MonsterControl : MonoBehaviour {
 			return Mathf.Infinity;
 		}
 		Transform local = SceneBuilder.m_pIns.m_CurrentRoad.m_Obj.transform;
-		Vector3 forawrd = local.InverseTransformPoint(RoleControl.m_pIns.transform.position);
-		Vector3 monsterFor = local.InverseTransformPoint(gameObject.transform.position);
-		Debug.Log("rolePos  " + forawrd.z + "MonPos  " + monsterFor.z);
-		TouchScreenInput.ttt = "" + forawrd.z + "  " + monsterFor.z;
-		return (monsterFor.z - forawrd.z);
+		Vector3 rolePos = local.InverseTransformPoint(RoleControl.m_pIns.transform.position);
+		Vector3 monsterPos = local.InverseTransformPoint(gameObject.transform.position);
+		Debug.Log("rolePos  " + rolePos.z + "MonPos  " + monsterPos.z);
+		TouchScreenInput.ttt = "" + rolePos.z + "  " + monsterPos.z;
+		return (monsterPos.z - rolePos.z);
 	}
 
 	public bool CanbeAttack()
