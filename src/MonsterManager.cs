@@ -190,13 +190,13 @@ public class MonsterManager : MonoBehaviour {
 	public GameObject getNextMonster() {
 		float minDistance = Mathf.Infinity;
 		GameObject ret = null;
-		foreach(KeyValuePair<string, List<GameObject>> lst in m_MonsterMap) {
-			if(lst.Key != SceneBuilder.m_pIns.m_CurrentRoad.m_Obj.name)
+		foreach(KeyValuePair<string, List<GameObject>> entry in m_MonsterMap) {
+			if(entry.Key != SceneBuilder.m_pIns.m_CurrentRoad.m_Obj.name)
 			{
 				continue;
 			}
-			for(int i=0;i<lst.Value.Count;i++) {
-				MonsterControl mon = lst.Value[i].GetComponentInChildren(typeof(MonsterControl)) as MonsterControl;
+			for(int i=0;i<entry.Value.Count;i++) {
+				MonsterControl mon = entry.Value[i].GetComponentInChildren(typeof(MonsterControl)) as MonsterControl;
 				if(null == mon || !mon.CanbeAttack()) {
 					continue;
 				}
@@ -206,7 +206,7 @@ public class MonsterManager : MonoBehaviour {
 				}
 				if(dis < minDistance) {
 					minDistance = dis;
-					ret = lst.Value[i];
+					ret = entry.Value[i];
 				}
 			}
 		}
