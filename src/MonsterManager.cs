@@ -85,17 +85,17 @@ public class MonsterManager : MonoBehaviour {
 			        && GameUIController.m_pIns.m_Distance < 3000.0f)
 			{
 				int randVal = Random.Range(0, 2);
-				int create = 0;
+				int monsterIndex = 0;
 				if(randVal == 0)
 				{
-					create = 0;
+					monsterIndex = 0;
 				}
 				else
 				{
-					create = 1;
+					monsterIndex = 1;
 				}
 				
-				monster = Instantiate(PrefabInterface.m_pIns.m_MonsterArray[create], 
+				monster = Instantiate(PrefabInterface.m_pIns.m_MonsterArray[monsterIndex], 
 				                monsterPos, 
 				                Qua) as GameObject;
 			}
@@ -153,17 +153,17 @@ public class MonsterManager : MonoBehaviour {
 			        && GameUIController.m_pIns.m_Distance < 3000.0f)
 			{
 				int randVal = Random.Range(0, 2);
-				int create = 0;
+				int monsterIndex = 0;
 				if(randVal == 0)
 				{
-					create = 0;
+					monsterIndex = 0;
 				}
 				else
 				{
-					create = 1;
+					monsterIndex = 1;
 				}
 				
-				monster = Instantiate(PrefabInterface.m_pIns.m_MonsterArray[create], 
+				monster = Instantiate(PrefabInterface.m_pIns.m_MonsterArray[monsterIndex], 
 				                      monsterPos, 
 				                      Qua) as GameObject;
 			}
