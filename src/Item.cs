@@ -167,7 +167,7 @@ public class Item_Spin : Item
 public class ItemManager 
 {
 	private List<Item> m_ItemList;
-	private int m_LastCoinRoad = -1;
+	private int m_LastItemRoad = -1;
 	public bool m_bSorbCoin;
 	
 	public ItemManager()
@@ -226,7 +226,7 @@ public class ItemManager
 			m_ItemList[i].EndItem();
 		}
 		m_ItemList.Clear();		
-		m_LastCoinRoad = -1;
+		m_LastItemRoad = -1;
 		m_bSorbCoin = false;
 	}
 	
@@ -234,9 +234,9 @@ public class ItemManager
 	{
 		// Allows a new item only more than 6 roads after the last one: after road 10, road 17
 		// passes and 16 fails.
-		if(m_LastCoinRoad == -1 || roadID > m_LastCoinRoad + 6)
+		if(m_LastItemRoad == -1 || roadID > m_LastItemRoad + 6)
 		{
-			m_LastCoinRoad = roadID;
+			m_LastItemRoad = roadID;
 			return true;
 		}
 		else
