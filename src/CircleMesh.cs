@@ -49,18 +49,18 @@ public class CircleMesh : MonoBehaviour {
         _angle = _angle % 360;
         // Vertex pair count is one more than the whole slices covered, e.g. 47 degrees gives 47/5
         // = 9, plus 1 = 10 pairs and 9 quads.
-        int TRIANGLE_COUNT = (int)_angle;
-        TRIANGLE_COUNT = TRIANGLE_COUNT / SLICE_ANGLE;
-        TRIANGLE_COUNT++;
+        int pairCount = (int)_angle;
+        pairCount = pairCount / SLICE_ANGLE;
+        pairCount++;
 
-        _circleVertices = new Vector3[TRIANGLE_COUNT * 2];
-        _circleUV = new Vector2[TRIANGLE_COUNT * 2];
-        _circleColor = new Color[TRIANGLE_COUNT * 2];
+        _circleVertices = new Vector3[pairCount * 2];
+        _circleUV = new Vector2[pairCount * 2];
+        _circleColor = new Color[pairCount * 2];
         // Two triangles per quad between consecutive pairs; at the wrap with one pair this is
         // empty and nothing is drawn.
-        _circleIndex = new int[(TRIANGLE_COUNT - 1) * 2 * 3];
+        _circleIndex = new int[(pairCount - 1) * 2 * 3];
 
-        for (int i = 0; i < TRIANGLE_COUNT; i++)
+        for (int i = 0; i < pairCount; i++)
         {
             float angle = i * (float)SLICE_ANGLE * Mathf.Deg2Rad;
             float startx = 5 * Mathf.Cos(angle);
@@ -80,7 +80,7 @@ public class CircleMesh : MonoBehaviour {
 
 
             // With only one pair this divides by zero, but that UV is never used by a triangle.
-            float fac = 1f / (float)(TRIANGLE_COUNT - 1);
+            float fac = 1f / (float)(pairCount - 1);
             // U runs from 1 at angle 0 down to 0 at the arc end, so the texture stretches over the
             // current arc.
             _circleUV[i * 2] = new Vector2(1 - i * fac ,1f);
@@ -89,7 +89,7 @@ public class CircleMesh : MonoBehaviour {
 
         }
 
-        for (int i = 0; i < TRIANGLE_COUNT - 1; i++)
+        for (int i = 0; i < pairCount - 1; i++)
         {
             _circleIndex[6 * i + 0] = i * 2 + 0;
             _circleIndex[6 * i + 1] = i * 2 + 1;
