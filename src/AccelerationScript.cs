@@ -36,9 +36,9 @@ public class AccelerationScript : MonoBehaviour {
         m_inMap.Add("5", 5);
         m_inMap.Remove("4");
 
-        foreach (KeyValuePair<string, int> obj in m_inMap)
+        foreach (KeyValuePair<string, int> pair in m_inMap)
         {
-            Debug.LogWarning(obj.Key);
+            Debug.LogWarning(pair.Key);
         }
 	}
 	
