@@ -87,8 +87,7 @@ public class UI_Slot : MonoBehaviour
         // For example, y = -206 gives (-206 + 38) / -84 = 2. The result is clamped to the 0..5
         // range of ITEM_POS.
         float fItem = fLocalY / -SlotData.HEIGHT_ONE;
-        int nItem = (int)fItem;
-        nItem = Mathf.Clamp((int)fItem, 0, 5);
+        int nItem = Mathf.Clamp((int)fItem, 0, 5);
 
 
         return (SLOT_ITEM)nItem;
