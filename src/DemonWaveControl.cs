@@ -12,7 +12,7 @@ public class DemonWaveControl : MonoBehaviour {
 
 		if(GameUIController.m_pIns.m_PauseGame)
 			return;
-		Animation anim = (Animation)transform.parent.GetComponent<Animation>();
+		Animation anim = transform.parent.GetComponent<Animation>();
 		if(anim.IsPlaying("attack1"))
 		{
 			currentAttackType = 1;
