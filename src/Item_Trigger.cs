@@ -11,7 +11,7 @@ public class Item_Trigger : MonoBehaviour
 			SoundController.m_pIns.PlaySoundByName("GetItem");
 			RoleLogic.m_pIns.AddItem(m_Type);
 			
-			GameObject obj = EffectFactory.m_pInstance.CreateEffect(EFFECT_TYPE.EFFECT_PICK, other.transform.position, other.transform.rotation);
+			EffectFactory.m_pInstance.CreateEffect(EFFECT_TYPE.EFFECT_PICK, other.transform.position, other.transform.rotation);
 			
 			Destroy(gameObject);
 		}
