@@ -17,11 +17,9 @@ public class Shadow : MonoBehaviour {
 		mask = ~mask;
 		if (Physics.Raycast(pos, -Vector3.up, out hit, 100.0f, mask))
 		{
-			Vector3 p = transform.position;
 			// Raised 0.1 above the hit point; with no hit within 100 units the shadow keeps its
 			// last position.
-			p = hit.point + new Vector3(0,0.1f,0);
-			transform.position = p;
+			transform.position = hit.point + new Vector3(0,0.1f,0);
 		}
 	}
 	public void SetRenderEnable(bool able)
