@@ -113,9 +113,9 @@ public static class Scenes
 		Clip(a, "hurt", 0.5f, WrapMode.Once, 0.45f, "_event_hurt_animation_End");
 		for (int i = 1; i <= 3; i++)
 		{
-			string extra = role == 5 ? "ActiveWaveObject:" + i : role == 6 ? "ActiveHand" : "";
+			string extra = role == (int)RoleType.DEMON_HERO ? "ActiveWaveObject:" + i : role == (int)RoleType.ROBOT_HERO ? "ActiveHand" : "";
 			Clip(a, "attack" + i, 0.6f, WrapMode.Once, 0.1f, "_event_Attack_Start", 0.15f, extra, 0.5f, "_event_Attack_End",
-				0.52f, role == 5 ? "UnActiveWaveObjects" : "", 0.55f, "_event_Animation_End");
+				0.52f, role == (int)RoleType.DEMON_HERO ? "UnActiveWaveObjects" : "", 0.55f, "_event_Animation_End");
 		}
 	}
 
