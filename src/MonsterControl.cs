@@ -199,7 +199,7 @@ public class MonsterControl : MonoBehaviour {
 		Vector3 rolePos = local.InverseTransformPoint(RoleControl.m_pIns.transform.position);
 		Vector3 monsterPos = local.InverseTransformPoint(gameObject.transform.position);
 		Debug.Log("rolePos  " + rolePos.z + "MonPos  " + monsterPos.z);
-		TouchScreenInput.ttt = "" + rolePos.z + "  " + monsterPos.z;
+		TouchScreenInput.debugText = "" + rolePos.z + "  " + monsterPos.z;
 		return (monsterPos.z - rolePos.z);
 	}
 

@@ -24,7 +24,7 @@ public class TouchScreenInput : MonoBehaviour {
 	private bool m_bTouch = false;											// true: has touch, false no touch
 	public  bool m_bTouchRespond    = false;								// whether touch click applies to the script
 	public   string m_InputType   = "None";
-	public static string ttt = "";
+	public static string debugText = "";
     
 	public 	ROLE_ACTION m_lastAction = ROLE_ACTION.ACTION_NONE;
 	public 	bool m_bUseLastAction = false;
